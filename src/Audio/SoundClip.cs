@@ -1,0 +1,10 @@
+using UnityEngine;
+
+namespace Audio {
+    /// <summary>
+    /// Holds an AudioClip reference.
+    /// </summary>
+    public class SoundClip {
+        public AudioClip Clip;
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// An empty subtype, so this effect gets a pool of its own type.
+/// </summary>
+public class DeathBlockDestroyFX : BaseFX
+{
+    public DeathBlockDestroyFX() { }
+}

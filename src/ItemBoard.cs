@@ -1,0 +1,11 @@
+using Audio;
+using Demo;
+using Libs;
+using UnityEngine;
+
+/// <summary>
+/// Has no members; it exists only as a component type.
+/// </summary>
+public class ItemBoard : MonoBehaviour
+{
+}

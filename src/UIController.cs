@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Singleton holder with no members of its own.
+/// </summary>
+public class UIController : SingletonUnity<UIController>
+{
+}
