@@ -102,7 +102,7 @@ public class CameraEffect : MonoBehaviour
     }
 
     /// <summary>
-    /// Only DeathBlock hits of type PANTS or GRILL shake, and only while a live main snake exists;
+    /// Only DeathBlock hits of type Shrink or Heat shake, and only while a live main snake exists;
     /// other blocks return early.
     /// </summary>
     void OnBlockCollided(Block block, float interval)
@@ -113,8 +113,8 @@ public class CameraEffect : MonoBehaviour
         {
             switch (deathBlock.type)
             {
-                case DeathBlock.TYPE.PANTS:
-                case DeathBlock.TYPE.GRILL:
+                case DeathBlockType.Shrink:
+                case DeathBlockType.Heat:
                     blockCollidedShakeTweener.Restart(true);
                     break;
             }

@@ -247,7 +247,7 @@ public class ChallengeMenuUIRoot : BaseView
         // The component is added by the type name of ChallengeType, so each enum value must match
         // a ChallengeGoal_Base subclass name. Unlike ChooseChallenge, a goal already there is not
         // destroyed first.
-        ChallengeGoal_Base goal = SingletonUnity<ChallengeManager>.Instance.gameObject.AddComponent(data.ChallengeType.ToString()) as ChallengeGoal_Base;
+        ChallengeGoal_Base goal = SingletonUnity<ChallengeManager>.Instance.gameObject.AddComponent(Type.GetType(data.ChallengeType.ToString())) as ChallengeGoal_Base;
         goal.Init(data);
 
         SingletonUnity<ChallengeManager>.Instance.goal = goal;
@@ -265,7 +265,7 @@ public class ChallengeMenuUIRoot : BaseView
         }
 
         // Adds a fresh component of the same concrete type and copies the settings into it.
-        ChallengeGoal_Base goal = SingletonUnity<ChallengeManager>.Instance.gameObject.AddComponent(challenge.GetType().Name) as ChallengeGoal_Base;
+        ChallengeGoal_Base goal = SingletonUnity<ChallengeManager>.Instance.gameObject.AddComponent(challenge.GetType()) as ChallengeGoal_Base;
         if (goal == null)
         {
             Debug.LogError("can't find challenge goal");

@@ -27,6 +27,7 @@ public class GameMenuUIRoot : BaseView
     public GameObject LevelInfoGO;
     public UILabel CurLevelLabel;
     public UIProgressBar LevelProgress;
+    public UILabel GoalInfoLabel;
 
 
     private Transform scaleTransform;
@@ -75,6 +76,10 @@ public class GameMenuUIRoot : BaseView
         UpdateLevelProgress(0);
 
         Messenger.AddListener<int>(MsgType.OnMainSnakeLengthChange, UpdateLengthUI);
+        Messenger.AddListener(MsgType.OnGoalInfoUpdate, UpdateGoalInfo);
+        Messenger.AddListener(MsgType.OnChallengeOver, CloseGameMenuUI);
+        // The challenge HUD shown again after a revive picks up the goal progress at once.
+        GoalInfoLabel.text = Singleton<Game>.Instance.GetGameMode() == GameMode.Challenge ? SingletonUnity<ChallengeManager>.Instance.GoalInfo : string.Empty;
 
         bool undeath = Singleton<UserLocalData>.Instance.GetSetting(UserLocalDataType.UnDeath);
         UnDeathToggle.value = undeath;
@@ -171,6 +176,8 @@ public class GameMenuUIRoot : BaseView
         Messenger.RemoveListener<float>(MsgType.OnLevelProgressUpdate, UpdateLevelProgress);
         Messenger.RemoveListener(MsgType.CloseGameMenuUI, CloseGameMenuUI);
         Messenger.RemoveListener<int>(MsgType.OnMainSnakeLengthChange, UpdateLengthUI);
+        Messenger.RemoveListener(MsgType.OnGoalInfoUpdate, UpdateGoalInfo);
+        Messenger.RemoveListener(MsgType.OnChallengeOver, CloseGameMenuUI);
     }
 
     #region Button CallBack
@@ -184,6 +191,13 @@ public class GameMenuUIRoot : BaseView
     {
 		// Keeps the fill between 1.5% and 98.6% of the bar rather than the full 0 to 1.
 		LevelProgress.value = Mathf.Lerp (0.015f, 0.986f, progress);
+    }
+
+    private void UpdateGoalInfo()
+    {
+        // Goal progress only comes in a challenge, where the level info has no place.
+        LevelInfoGO.SetActive(false);
+        GoalInfoLabel.text = SingletonUnity<ChallengeManager>.Instance.GoalInfo;
     }
 
     private void UpdateLengthUI(int length)

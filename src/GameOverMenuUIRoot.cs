@@ -141,7 +141,7 @@ public class GameOverMenuUIRoot : BaseView
 				int key = kv.Key;
 				UISkinItem item = kv.Value;
 
-				if(item.GainWay == GainWay.Buy && !item.IsUnLock())
+				if(item.GainWay == SkinGainWay.Buy && !item.IsUnLock())
 				{
 					// A notice is set only for skins whose cost this round's coins just reached.
 					// For example, with 80 coins before and 130 after, a skin costing 100 is

@@ -495,7 +495,7 @@ public class MainMenuUIRoot : BaseView {
                 Singleton<Game>.Instance.SetGameMode(GameMode.Level);
             }
 
-            SingletonUnity<UIManager>.Instance.ShowUI(UIInfo.BeginnerGuide);
+            SingletonUnity<UIManager>.Instance.ShowUIWithEnter(UIInfo.BeginnerGuide);
         }
         else {
             if (CurrentChooseMode == GameMode.Normal) {

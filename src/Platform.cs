@@ -6,7 +6,6 @@ using System.Text;
 using DG.Tweening;
 using UnityEngine;
 using Ads;
-public delegate void OnPurcasePackageSuccess(string skuId);
 
 public class Platform : MonoBehaviour
 {

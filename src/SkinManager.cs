@@ -60,7 +60,7 @@ public class SkinManager : SingletonUnity<SkinManager> {
         {
             int skinID = kv.Key;
             UISkinItem item = kv.Value;
-            if (item.GainWay == SkinGainWay.BuyForMoney)
+            if (item.GainWay == SkinGainWay.Buy)
             {
                 CancelNotice(skinID);
             }

@@ -7,17 +7,17 @@ using UnityEngine;
 public enum SnakeBodyForwardMode
 {
     /// <summary>
-    /// 模式1：无
+    /// Mode 1: always faces straight forward.
     /// </summary>
-    None = 0,
+    AlwaysForward = 1,
     
     /// <summary>
     /// 模式2：和前一个具有一样的朝向
     /// </summary>
-    LookPre,
+    LookPre = 0,
     
     /// <summary>
     /// 模式3：与前一个分体的轨迹方向相切
     /// </summary>
-    AloneTangent,
+    AloneTangent = 2,
 }

@@ -1,11 +1,5 @@
 using UnityEngine;
 
-public enum SnakeBodyForwardMode
-{
-	LookPre,
-	FollowTransPath,
-}
-
 /// <summary>
 /// Tunable snake values. Each paired setting has a public P field edited on the panel and a private
 /// m field loaded from saved data; UsePanelValue picks which one every getter returns.

@@ -190,7 +190,7 @@ public class Spawner : SingletonUnity<Spawner>
             GenerateLine();
             mCurrentLineIndex++;
 
-            if (Game.Instance.GetGameMode() == GameMode.Classic && SingletonUnity<GameController>.Instance.currentGameStage<3)
+            if (Game.Instance.GetGameMode() == GameMode.Normal && SingletonUnity<GameController>.Instance.currentGameStage<3)
             {
                 int offset=SingletonUnity<GameController>.Instance.currentGameStage-mStartStage;
                 if(mCurrentLineIndex>= mStageThreshold[offset])

@@ -11,7 +11,7 @@ public abstract class UICoroutineWindow : UIWindowBase
     {
         // Hosted on the UIEventManager instance so the wait continues if this window's object is
         // deactivated.
-        Singleton<UIEventManager>.Instance.StartCoroutine(HideCoroutine(onFinsih));
+        DDSingleton<UIEventManager>.Instance.StartCoroutine(HideCoroutine(onFinsih));
     }
 
     private IEnumerator HideCoroutine(System.Action onFinsih)

@@ -2,13 +2,6 @@ using Doodle;
 using UnityEngine;
 
 /// <summary>
-/// A listener for the UIEvent.
-/// </summary>
-/// <param name="eventName">EventName of the class</param>
-/// <param name="id">Id that check inside listener will be an ID for the object</param>
-public delegate void XEventListener(string eventName, int id);
-
-/// <summary>
 /// The central manager for the UIEvent. All UIEvents should be handled by this class.
 /// </summary>
 public class UIEventManager : DDSingleton<UIEventManager>

@@ -16,6 +16,6 @@ public class test : MonoBehaviour
     public void DebugVelocity()
     {
         // Needs a Rigidbody on this object.
-        Debug.Log(rigidbody.velocity);
+        Debug.Log(GetComponent<Rigidbody>().velocity);
     }
 }

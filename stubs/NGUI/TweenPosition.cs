@@ -1,0 +1,22 @@
+// Stand-in for NGUI's TweenPosition (library not available here).
+using UnityEngine;
+
+/// <summary>
+/// Tweens the object's localPosition.
+/// </summary>
+public class TweenPosition : UITweener
+{
+    public Vector3 from;
+    public Vector3 to;
+
+    public Vector3 value
+    {
+        get { return transform.localPosition; }
+        set { transform.localPosition = value; }
+    }
+
+    protected override void OnUpdate(float factor, bool isFinished)
+    {
+        value = from * (1f - factor) + to * factor;
+    }
+}
