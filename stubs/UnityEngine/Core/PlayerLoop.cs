@@ -655,6 +655,14 @@ namespace UnityEngine
             try
             {
                 Guard(build);
+                // Wiring runs still in loading mode: blank children it makes wake with the scene.
+                foreach (GameObject go in createdDuringLoad.ToArray())
+                {
+                    if (!go.destroyed && go.transform.parentTr == null)
+                    {
+                        Guard(() => Wiring.Wire(go));
+                    }
+                }
             }
             finally
             {
@@ -665,13 +673,6 @@ namespace UnityEngine
             deferred = outerDeferred;
             createdDuringLoad = outerCreated;
 
-            foreach (GameObject go in created)
-            {
-                if (!go.destroyed && go.transform.parentTr == null)
-                {
-                    Guard(() => Wiring.Wire(go));
-                }
-            }
             foreach (GameObject go in created)
             {
                 if (go.destroyed || !go.IsLive)

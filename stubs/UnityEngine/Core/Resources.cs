@@ -62,7 +62,7 @@ namespace UnityEngine
             {
                 yield return Kind.Text;
             }
-            else if (type.Name == "AudioClip")
+            else if (typeof(AudioClip).IsAssignableFrom(type))
             {
                 yield return Kind.Audio;
             }
