@@ -205,12 +205,16 @@ public class PlayerSession
             bool click = listener.onClick != null && listener.onClick.GetInvocationList().Any(d => d.Method.Name == method);
             if (press || click)
             {
+                // NGUI sends no further events to an object the press has hidden.
                 if (listener.onPress != null)
                 {
                     listener.onPress(listener.gameObject, true);
+                }
+                if (listener.onPress != null && listener.gameObject.activeInHierarchy)
+                {
                     listener.onPress(listener.gameObject, false);
                 }
-                if (listener.onClick != null)
+                if (listener.onClick != null && listener.gameObject.activeInHierarchy)
                 {
                     listener.onClick(listener.gameObject);
                 }

@@ -49,4 +49,11 @@ public class GuideMainMenuUIRoot : BaseView
 			SingletonUnity<UIManager>.Instance.ShowUI(UIInfo.GameMenuUIRoot, null, null);
 		});
 	}
+
+	/// <summary>
+	/// Ignored: the run starts only from the tap, so closing the guide would leave no run.
+	/// </summary>
+	public override void Back(object parm = null, System.Action closeFinish = null)
+	{
+	}
 }

@@ -187,6 +187,25 @@ public static class Messenger
     private static void LogSignatureError(MsgType eventType, Delegate registered, Type requested)
     {
         Debug.LogError(string.Format("Messenger: {0} carries {1}, but {2} was used with it",
-            eventType, registered.GetType().Name, requested.Name));
+            eventType, TypeName(registered.GetType()), TypeName(requested)));
+    }
+
+    /// <summary>
+    /// Callback&lt;Int32&gt; rather than Callback`1.
+    /// </summary>
+    private static string TypeName(Type type)
+    {
+        if (!type.IsGenericType)
+        {
+            return type.Name;
+        }
+
+        Type[] arguments = type.GetGenericArguments();
+        string[] names = new string[arguments.Length];
+        for (int i = 0; i < arguments.Length; i++)
+        {
+            names[i] = arguments[i].Name;
+        }
+        return type.Name.Substring(0, type.Name.IndexOf('`')) + "<" + string.Join(", ", names) + ">";
     }
 }

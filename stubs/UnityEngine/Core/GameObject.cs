@@ -13,26 +13,13 @@ namespace UnityEngine
         // A blank child made by the wiring rule: it stands for an inspector reference only and takes
         // no part in physics.
         internal bool wiringBlank;
-        internal long creationIndex;
         readonly Transform tr;
         bool activeSelfFlag = true;
         string tagName = "Untagged";
         int layerIndex;
 
-        public GameObject() : this("New Game Object")
-        {
-        }
-
         public GameObject(string name) : this(name, PlayerLoop.CreatingAssets)
         {
-        }
-
-        public GameObject(string name, params Type[] components) : this(name, PlayerLoop.CreatingAssets)
-        {
-            foreach (Type t in components)
-            {
-                AddComponent(t);
-            }
         }
 
         internal GameObject(string name, bool asAsset)
@@ -161,7 +148,10 @@ namespace UnityEngine
                 }
             }
             Component c = CreateComponentRaw(componentType);
-            PlayerLoop.OnComponentAdded(c);
+            if (c != null)
+            {
+                PlayerLoop.OnComponentAdded(c);
+            }
             return c;
         }
 

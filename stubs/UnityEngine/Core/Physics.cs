@@ -12,7 +12,7 @@ namespace UnityEngine
         static readonly bool[,] ignoredLayers = new bool[32, 32];
 
         // Touching closer than this counts as contact (Stay) without pushing.
-        public static float defaultContactOffset = 0.01f;
+        const float defaultContactOffset = 0.01f;
 
         public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore)
         {

@@ -15,7 +15,6 @@ namespace UnityEngine
         // True while a scene's build() runs: Awake/OnEnable are deferred.
         internal static bool SceneLoading;
 
-        static long creationCounter;
         static readonly List<GameObject> liveObjects = new List<GameObject>();
         static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
         static List<Component> deferred = new List<Component>();
@@ -50,14 +49,12 @@ namespace UnityEngine
 
         internal static readonly List<AsyncOperation> asyncOps = new List<AsyncOperation>();
         internal static readonly Dictionary<int, Action> scenes = new Dictionary<int, Action>();
-        internal static int currentScene = -1;
         internal static bool quitDone;
 
         // ---------------------------------------------------------------- registry
 
         internal static void RegisterGameObject(GameObject go)
         {
-            go.creationIndex = ++creationCounter;
             if (go.isAsset)
             {
                 return;
@@ -643,8 +640,6 @@ namespace UnityEngine
             }
             pendingDestroy.RemoveAll(o => !Object.IsAlive(o));
             Compact();
-            currentScene = buildIndex;
-            Time.levelLoadTimeD = Time.timeD;
 
             bool wasLoading = SceneLoading;
             List<Component> outerDeferred = deferred;
@@ -758,7 +753,6 @@ namespace UnityEngine
             RunAsyncOperations();
             RunScheduled();
             Compact();
-            PlayerPrefs.FlushIfDirty();
         }
 
         internal static void Quit()

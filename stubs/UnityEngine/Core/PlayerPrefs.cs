@@ -17,7 +17,6 @@ namespace UnityEngine
 
         static Store store;
         static string loadedFrom;
-        static bool dirty;
 
         static string FilePath
         {
@@ -33,7 +32,6 @@ namespace UnityEngine
                 {
                     store = Load(path);
                     loadedFrom = path;
-                    dirty = false;
                 }
                 return store;
             }
@@ -62,18 +60,10 @@ namespace UnityEngine
             return new Store();
         }
 
+        // Written on each change, so progress survives however the program ends.
         static void Changed()
         {
-            dirty = true;
             Save();
-        }
-
-        internal static void FlushIfDirty()
-        {
-            if (dirty)
-            {
-                Save();
-            }
         }
 
         public static void Save()
@@ -88,7 +78,6 @@ namespace UnityEngine
                 string tmp = loadedFrom + ".tmp";
                 File.WriteAllText(tmp, JsonSerializer.Serialize(store, new JsonSerializerOptions { WriteIndented = true }));
                 File.Move(tmp, loadedFrom, true);
-                dirty = false;
             }
             catch (Exception e)
             {

@@ -39,7 +39,10 @@ namespace UnityEngine
             {
                 foreach (FieldInfo f in t.GetFields(Declared))
                 {
-                    if (f.IsInitOnly || f.IsLiteral || f.IsNotSerialized)
+#pragma warning disable SYSLIB0050
+                    bool nonSerialized = f.IsNotSerialized;
+#pragma warning restore SYSLIB0050
+                    if (f.IsInitOnly || f.IsLiteral || nonSerialized)
                     {
                         continue;
                     }

@@ -7,7 +7,6 @@ namespace UnityEngine
         internal static double timeD;
         internal static double unscaledTimeD;
         internal static double fixedTimeD;
-        internal static double levelLoadTimeD;
         internal static float frameDelta;
         internal static float frameUnscaledDelta;
         internal static bool inFixedStep;
