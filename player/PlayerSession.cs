@@ -30,6 +30,8 @@ public class PlayerSession
         }
         EngineHost.Seed(mOptions.Seed);
         EngineHost.SetMemory(mOptions.MemoryMB, mOptions.GraphicsMemoryMB);
+        // The project's physics settings: the head does not collide with its own segments.
+        Physics.IgnoreLayerCollision(LayerMask.NameToLayer("SnakeHead"), LayerMask.NameToLayer("SnakeBody"), true);
         EngineHost.RegisterScene(0, Scenes.BuildLoadingScene);
         EngineHost.RegisterScene(1, () => Scenes.BuildGameScene(mOptions));
         EngineHost.LoadScene(0);
@@ -180,7 +182,8 @@ public class PlayerSession
         string method = names[1];
         foreach (UIButton button in screen.GetComponentsInChildren<UIButton>(true))
         {
-            if (!button.gameObject.activeInHierarchy)
+            // A disabled button (isEnabled false) gets no taps in NGUI.
+            if (!button.gameObject.activeInHierarchy || !button.isEnabled)
             {
                 continue;
             }

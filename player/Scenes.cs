@@ -15,6 +15,19 @@ public static class Scenes
 
     public static void BuildGameScene(PlayerOptions options)
     {
+        // The camera rig comes first, so CameraFollow has taken its start position before the
+        // first reset (ScreenController.Start) moves it.
+        var rig = new GameObject("CameraRig");
+        rig.transform.position = new Vector3(0f, 10f, -6f);
+        rig.transform.rotation = Quaternion.Euler(50f, 0f, 0f);
+        rig.AddComponent<CameraFollow>();
+        var camera = new GameObject("Main Camera");
+        camera.tag = "MainCamera";
+        camera.transform.SetParent(rig.transform, false);
+        camera.AddComponent<Camera>();
+        camera.AddComponent<CameraAdapt>();
+        camera.AddComponent<CameraEffect>();
+
         // UIManager must be awake before GameController.Awake preloads the menus.
         var uiRoot = new GameObject("UI Root");
         uiRoot.AddComponent<UIManager>();
@@ -22,16 +35,6 @@ public static class Scenes
         var fakeLoading = new GameObject("FakeGameLoading");
         fakeLoading.transform.SetParent(uiRoot.transform);
         fakeLoading.AddComponent<FakeGameLoading>();
-
-        // The camera scripts start before GameController's first reset reaches them.
-        var camera = new GameObject("Main Camera");
-        camera.tag = "MainCamera";
-        camera.transform.position = new Vector3(0f, 10f, -6f);
-        camera.transform.rotation = Quaternion.Euler(50f, 0f, 0f);
-        camera.AddComponent<Camera>();
-        camera.AddComponent<CameraAdapt>();
-        camera.AddComponent<CameraEffect>();
-        camera.AddComponent<CameraFollow>();
 
         var controllerObject = new GameObject("GameController");
         GameController controller = controllerObject.AddComponent<GameController>();

@@ -147,6 +147,7 @@ public class Platform : MonoBehaviour
     /// </summary>
     private void Init()
     {
+        InitDailyBonus();
         if (Debug.isDebugBuild)
         {
             currentActivity = null;
