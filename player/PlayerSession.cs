@@ -117,7 +117,8 @@ public class PlayerSession
             return true;
         }
         Print();
-        return true;
+        // The game ended itself (Application.Quit), as an app closes on the device.
+        return !EngineHost.HasQuit;
     }
 
     private static float ParseFloat(string text)
