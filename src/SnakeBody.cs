@@ -68,6 +68,7 @@ public class SnakeBody : PoolInstanceWithType
 
         mTransform = GetComponent<Transform>();
         mRigidbody = GetComponent<Rigidbody>();
+        mOriginScale = mTransform.localScale;
 
         // Destroying the components here leaves the fields null, which is why every later use of
         // them is null-checked.
@@ -170,8 +171,9 @@ public class SnakeBody : PoolInstanceWithType
         base.InitInstance();        
 
         // The backing field is set directly so ResetToBegin is not called on a controller that may
-        // already have been destroyed.
+        // already have been destroyed. A former head loses its head scale.
         mIsHead = false;
+        mTransform.localScale = mOriginScale;
 
         gameObject.tag = "SnakeBody";
         gameObject.layer 

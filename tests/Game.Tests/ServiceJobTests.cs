@@ -20,19 +20,19 @@ namespace Game.Tests
         private const string ThreeEndlessGames = "tap MainMenuUIRoot.EndlessModeCheck" + EndlessGame + EndlessGame + EndlessGame;
 
         /// <summary>A player who has already played once, so the start tap begins a run.</summary>
-        internal static PlayerRun ReturningPlayer()
+        private static PlayerRun ReturningPlayer()
         {
             var run = new PlayerRun();
             File.WriteAllText(PrefsPath(run), "{\"Ints\":{\"IsFisrtLoginIn\":1}}");
             return run;
         }
 
-        internal static string PrefsPath(PlayerRun run)
+        private static string PrefsPath(PlayerRun run)
         {
             return Path.Combine(run.DataPath, "PlayerPrefs.json");
         }
 
-        internal static JsonNode Prefs(PlayerRun run)
+        private static JsonNode Prefs(PlayerRun run)
         {
             return JsonNode.Parse(File.ReadAllText(PrefsPath(run)));
         }
@@ -171,7 +171,8 @@ namespace Game.Tests
                     + "tap SkinMenuUIRoot.SkinItemButtonClick 4;tap AchievementProgressPop.Test_UnlockSkin;"
                     + "tap AchievementProgressPop.Confirm;tap SkinMenuUIRoot.BackToMainMenu;wait 0.5;"
                     + "tap MainMenuUIRoot.EndlessModeCheck;tap MainMenuUIRoot.TouchStartGame;wait 1;key B;"
-                    + "toggle GameMenuUIRoot.InvincibleToggle;toggle GameMenuUIRoot.UnDeathToggle;wait 30", "--fortest");
+                    + "toggle GameMenuUIRoot.InvincibleToggle;wait 8;toggle GameMenuUIRoot.InvincibleToggle;"
+                    + "toggle GameMenuUIRoot.UnDeathToggle;wait 30", "--fortest");
                 string[] steps = output.Split("> ");
                 Assert.Contains("PointLabel=\"1000\"", steps[2]);
                 Assert.Contains("AchievementLabel=\"0 / 1\"", steps[3]);
@@ -179,9 +180,13 @@ namespace Game.Tests
                 Assert.Contains("length=10", steps[10]);
                 Assert.Contains("length=20", steps[11]);
                 Assert.Contains("InvincibleToggle=on", steps[12]);
-                Assert.Contains("UnDeathToggle=on", steps[13]);
-                // Past the time a plain run dies, the run goes on.
-                Assert.Contains("state=Running", steps[14]);
+                // Invincible: blocks broken for score without losing a segment.
+                Match invincible = Regex.Match(steps[13], @"score=(\d+) length=(\d+)");
+                Assert.True(int.Parse(invincible.Groups[1].Value) > 0);
+                Assert.True(int.Parse(invincible.Groups[2].Value) >= 20);
+                Assert.Contains("UnDeathToggle=on", steps[15]);
+                // UnDeath: long past the time a plain run dies, the run goes on.
+                Assert.Contains("state=Running", steps[16]);
                 Assert.DoesNotContain("Exception", run.Errors);
             }
         }
@@ -231,13 +236,15 @@ namespace Game.Tests
                     }
                 }
                 EngineHost.Step();
+                Directory.Delete(data, true);
             }
         }
 
         [Fact]
         public void PurchaseCallbackRunsListenersAndUnlocksAdsFreeForLargerPacks()
         {
-            EngineHost.DataPath = Path.Combine(Path.GetTempPath(), "player-test-" + Guid.NewGuid().ToString("N"));
+            string data = Path.Combine(Path.GetTempPath(), "player-test-" + Guid.NewGuid().ToString("N"));
+            EngineHost.DataPath = data;
             StandInActivity.ResetForTest();
             // The Platform object as the loading scene makes it.
             Platform platform = new GameObject("Platform").AddComponent<Platform>();
@@ -266,6 +273,10 @@ namespace Game.Tests
                 UnityEngine.Object.Destroy(platform.gameObject);
                 EngineHost.Step();
                 StandInActivity.ResetForTest();
+                if (Directory.Exists(data))
+                {
+                    Directory.Delete(data, true);
+                }
             }
         }
     }

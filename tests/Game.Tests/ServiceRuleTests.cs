@@ -12,14 +12,24 @@ namespace Game.Tests
     /// from device memory, and when an interstitial may show.
     /// </summary>
     [Collection("Engine")]
-    public class ServiceRuleTests
+    public class ServiceRuleTests : IDisposable
     {
         private const long Day = 24 * 3600L;
 
+        private readonly string mDataPath = Path.Combine(Path.GetTempPath(), "player-test-" + Guid.NewGuid().ToString("N"));
+
         public ServiceRuleTests()
         {
-            EngineHost.DataPath = Path.Combine(Path.GetTempPath(), "player-test-" + Guid.NewGuid().ToString("N"));
+            EngineHost.DataPath = mDataPath;
             StandInActivity.ResetForTest();
+        }
+
+        public void Dispose()
+        {
+            if (Directory.Exists(mDataPath))
+            {
+                Directory.Delete(mDataPath, true);
+            }
         }
 
         [Fact]
@@ -86,7 +96,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void InterstitialNeedsThreeSessionEndsOrAnotherThreshold()
+        public void InterstitialNeedsEnoughSessionEndsAndAShownOneStartsTheCountAgain()
         {
             GameObject go = new GameObject("AdsController");
             AdsController ads = go.AddComponent<AdsController>();
