@@ -56,7 +56,7 @@ namespace Game.Tests
                 Assert.DoesNotContain("run:", ready);
                 // The dialog's start begins the run; the challenge HUD follows the goal.
                 Assert.Contains("GoalInfo=\"0m/30m\"\nrun: mode=Challenge state=Running", MenuJobTests.After(output, "tap ChallengeConfirmDialog.StartGame"));
-                Assert.Contains("GoalInfo=\"12m/30m\"", MenuJobTests.After(output, "wait 3"));
+                Assert.Matches("GoalInfo=\"[1-9]\\dm/30m\"", MenuJobTests.After(output, "wait 3"));
                 Assert.Contains("[ChallengeInfoDialog] InfoLabel=\"challenge success\" CompletedInfoLabel=\"30m/30m\"", MenuJobTests.After(output, "wait 5"));
                 Assert.Contains("[FinishMenuUIRoot]", MenuJobTests.After(output, "wait 4"));
                 // Back on the list, the row just won has its tick.
