@@ -94,21 +94,7 @@ namespace DG.Tweening
         /// </summary>
         public static Tweener DOPunchPosition(this Transform target, Vector3 punch, float duration, int vibrato = 10, float elasticity = 1f, bool snapping = false)
         {
-            Vector3[] points = PunchPoints(punch, duration, vibrato, elasticity);
-            Vector3 start = Vector3.zero;
-            Tweener t = new Tweener(duration,
-                () => start = target.localPosition,
-                e =>
-                {
-                    Vector3 p = start + AlongPoints(points, e);
-                    if (snapping)
-                    {
-                        p = new Vector3(Mathf.Round(p.x), Mathf.Round(p.y), Mathf.Round(p.z));
-                    }
-                    target.localPosition = p;
-                });
-            t.easeType = Ease.Linear;
-            return Bind(t, target);
+            return MoveAlongPoints(target, PunchPoints(punch, duration, vibrato, elasticity), duration, snapping);
         }
 
         public static Tweener DOShakePosition(this Transform target, float duration, float strength = 1f, int vibrato = 10, float randomness = 90f, bool snapping = false, bool fadeOut = true)
@@ -123,7 +109,14 @@ namespace DG.Tweening
         /// </summary>
         public static Tweener DOShakePosition(this Transform target, float duration, Vector3 strength, int vibrato = 10, float randomness = 90f, bool snapping = false, bool fadeOut = true)
         {
-            Vector3[] points = ShakePoints(strength, duration, vibrato, randomness, fadeOut);
+            return MoveAlongPoints(target, ShakePoints(strength, duration, vibrato, randomness, fadeOut), duration, snapping);
+        }
+
+        /// <summary>
+        /// Moves localPosition from where it starts along the offsets in points, linearly over duration.
+        /// </summary>
+        static Tweener MoveAlongPoints(Transform target, Vector3[] points, float duration, bool snapping)
+        {
             Vector3 start = Vector3.zero;
             Tweener t = new Tweener(duration,
                 () => start = target.localPosition,
