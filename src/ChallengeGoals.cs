@@ -490,10 +490,8 @@ public class ChallengeGoal_Convene : ChallengeGoal_Base
     public override void Clone(ChallengeGoal_Base challenge)
     {
         base.Clone(challenge);
-        // Reads GainScore from a ChallengeGoal_GainScore source; any other type passed in makes
-        // the cast null.
-        var scoreChallenge = challenge as ChallengeGoal_GainScore;
-        NeedConvene = scoreChallenge.GainScore;
+        var conveneChallenge = challenge as ChallengeGoal_Convene;
+        NeedConvene = conveneChallenge.NeedConvene;
     }
 
     public override void Init(ChallengeData challengeData)
@@ -560,8 +558,8 @@ public class ChallengeGoal_FormARow : ChallengeGoal_Base
     public override void Clone(ChallengeGoal_Base challenge)
     {
         base.Clone(challenge);
-        var snakeLengthChallenge = challenge as ChallengeGoal_SnakeLength;
-        GoalLength = snakeLengthChallenge.GoalLength;
+        var formARowChallenge = challenge as ChallengeGoal_FormARow;
+        GoalLength = formARowChallenge.GoalLength;
     }
 
     public override void ChallengeStart()

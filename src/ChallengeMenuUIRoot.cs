@@ -244,9 +244,13 @@ public class ChallengeMenuUIRoot : BaseView
             return;
         }
         ChallengeData data = challengeDataDic[ID];
+        if (SingletonUnity<ChallengeManager>.Instance.goal != null)
+        {
+            Destroy(SingletonUnity<ChallengeManager>.Instance.goal);
+        }
+
         // The component is added by the type name of ChallengeType, so each enum value must match
-        // a ChallengeGoal_Base subclass name. Unlike ChooseChallenge, a goal already there is not
-        // destroyed first.
+        // a ChallengeGoal_Base subclass name.
         ChallengeGoal_Base goal = SingletonUnity<ChallengeManager>.Instance.gameObject.AddComponent(Type.GetType(data.ChallengeType.ToString())) as ChallengeGoal_Base;
         goal.Init(data);
 
@@ -341,7 +345,7 @@ public class ChallengeMenuUIRoot : BaseView
         region.w = scrollViewDefaultLength/scale;
         this.scrollViewPanel.baseClipRegion = region;
         
-        Vector3 newPos = this.scrollViewPanel.transform.position;
+        Vector3 newPos = this.scrollViewPanel.transform.localPosition;
         newPos.y = 0;
         this.scrollViewPanel.transform.localPosition = newPos;
 

@@ -103,4 +103,66 @@ namespace Game.Tests
             Assert.Equal(rows, LevelManager.LevelMaxLine);
         }
     }
+
+    /// <summary>
+    /// The challenge goal components on the ChallengeManager object, in this process.
+    /// </summary>
+    [Collection("Engine")]
+    public class GoalComponentRuleTests
+    {
+        [Fact]
+        public void ACopiedGoalKeepsTheTargetOfItsSource()
+        {
+            var go = new GameObject("Goals");
+            try
+            {
+                var convene = go.AddComponent<ChallengeGoal_Convene>();
+                convene.NeedConvene = 8;
+                var row = go.AddComponent<ChallengeGoal_FormARow>();
+                row.GoalLength = 15;
+                var conveneCopy = go.AddComponent<ChallengeGoal_Convene>();
+                conveneCopy.Clone(convene);
+                var rowCopy = go.AddComponent<ChallengeGoal_FormARow>();
+                rowCopy.Clone(row);
+                Assert.Equal(new[] { 8, 15 }, new[] { conveneCopy.NeedConvene, rowCopy.GoalLength });
+            }
+            finally
+            {
+                UnityEngine.Object.Destroy(go);
+                EngineHost.Step();
+            }
+        }
+
+        [Fact]
+        public void PickingAnotherChallengeReplacesTheGoalPickedBefore()
+        {
+            string data = Path.Combine(Path.GetTempPath(), "player-test-" + Guid.NewGuid().ToString("N"));
+            var session = new PlayerSession(new PlayerOptions { DataPath = data }, new StringWriter());
+            try
+            {
+                session.Boot();
+                foreach (string line in new[] { "tap MainMenuUIRoot.ToChallengeMenu", "tap ChallengeMenuUIRoot.ChooseChallengeWithIndex 8",
+                    "tap ChallengeConfirmPop.Cancel", "tap ChallengeMenuUIRoot.ChooseChallengeWithIndex 9", "wait 0.1" })
+                {
+                    session.Execute(line);
+                }
+                ChallengeGoal_Base[] goals = ChallengeManager.Instance.GetComponents<ChallengeGoal_Base>();
+                Assert.Equal(new ChallengeGoal_Base[] { ChallengeManager.Instance.goal }, goals);
+                Assert.Equal("Reverse Row", goals[0].ChallengeName);
+            }
+            finally
+            {
+                // Leaves no game behind for the next test in this process.
+                foreach (GameObject go in EngineHost.AllObjects)
+                {
+                    if (go.transform.parent == null)
+                    {
+                        UnityEngine.Object.Destroy(go);
+                    }
+                }
+                EngineHost.Step();
+                Directory.Delete(data, true);
+            }
+        }
+    }
 }
