@@ -41,7 +41,8 @@ public class GuideEatFood : BaseView
 
     private void ConfirmButtonPress(GameObject go, bool isPressed)
     {
-        Confirm();
+        if (isPressed)
+            Confirm();
     }
 
     private void Confirm()

@@ -18,6 +18,16 @@ public class GuideMainMenuUIRoot : BaseView
 		PlayHandTween();
 	}
 
+	public override void OnExit(object parm, System.Action exitFinish = null)
+	{
+		base.OnExit(parm, exitFinish);
+
+		if (handSeq != null) {
+			handSeq.Kill ();
+			handSeq = null;
+		}
+	}
+
 	private void PlayHandTween()
 	{
 		float min = 0.2f;
@@ -43,6 +53,8 @@ public class GuideMainMenuUIRoot : BaseView
 
 	public void StartLevelGame(GameObject go,bool isPress)
 	{
+		if (!isPress)
+			return;
         // The tutorial starts before this screen closes and the game HUD opens.
         SingletonUnity<GuideManager>.Instance.StartGuide();
         CloseUI(()=>{
