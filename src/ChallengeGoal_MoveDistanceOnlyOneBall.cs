@@ -20,7 +20,7 @@ internal class ChallengeGoal_MoveDistanceOnlyOneBall : ChallengeGoal_Base
     {
         return Pool<Snake, SnakeManager>.Instance.HasMainSnake
             && !Pool<Snake, SnakeManager>.Instance.MainSnake.IsDeath
-            && mMoveDistance > Distance;
+            && mMoveDistance >= Distance;
     }
 
     public override string GetMissionText()

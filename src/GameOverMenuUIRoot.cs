@@ -583,9 +583,7 @@ public class GameOverMenuUIRoot : BaseView
 				newGamePoint.GetComponent<UIWidget>().depth = 10;
 				float delay = 0.1f * i;
 
-				Sequence seq = DOTween.Sequence().AppendInterval(delay).Append(
-					newGamePoint.transform.DOJump(pointTo.position,0.04f,1,0.6f))
-					.OnComplete(()=>
+				TweenCallback landed = ()=>
 						{
 							SingletonUnity<AudioManager>.Instance.PlaySoundEffect(SoundType.Bump);
 							if(gamePointMoveTween != null)
@@ -596,10 +594,12 @@ public class GameOverMenuUIRoot : BaseView
 							gamePointMoveTween = pointAnimTransform.DOPunchPosition(new Vector3(1,1,0) * 3,0.08f,10);
 							gamePointList.Remove(newGamePoint);
 							newGamePoint.Destroy();
-						});
-				// The last coin's second OnComplete replaces the landing callback above, so that
-				// coin plays no bump and is not returned to the pool. It starts the counter tween
-				// instead.
+						};
+				Sequence seq = DOTween.Sequence().AppendInterval(delay).Append(
+					newGamePoint.transform.DOJump(pointTo.position,0.04f,1,0.6f))
+					.OnComplete(landed);
+				// The last coin's second OnComplete replaces the one above, so it lands first and
+				// then starts the counter tween.
 				if(i == count)
 				{
 					// The gain is measured when the coins are created, and the counter tween runs
@@ -608,6 +608,7 @@ public class GameOverMenuUIRoot : BaseView
 					float animNeedTime = CalcPointNumberAnimUseTime(currentIncreaseCount);
 					seq.OnComplete(()=>
 						{
+							landed();
 							pointTextTween = DOTween.To(()=> currentPoint,x=> 
 								{
 									currentPoint = x;

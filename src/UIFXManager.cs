@@ -123,6 +123,8 @@ public class UIFXManager : SingletonUnity<UIFXManager> {
         hasSmokeFX = false;
         hasElectricFX = false;
         waitSmokeFadeAway = false;
+        ChangeSmokeFXState(false);
+        ChangeElectricFXState(false);
     }
 
     void OnDisable()

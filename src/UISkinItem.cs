@@ -163,8 +163,11 @@ public class UISkinItem : MonoBehaviour
 		{
 	        ProgressOptionGO.SetActive(true);
 			Achievement.AchievementBase achievementT = SingletonUnity<AchievementManager>.Instance.GetAchievementByID(AchievementID);
-			AchievementProgress.value = achievementT.GetProgress();
-			AchievementLabel.text = achievementT.GetProgressText();
+			if (achievementT != null)
+			{
+				AchievementProgress.value = achievementT.GetProgress();
+				AchievementLabel.text = achievementT.GetProgressText();
+			}
 		}
 
 	}
