@@ -65,7 +65,8 @@ public class BaseFXModelManager : SingletonUnity<BaseFXModelManager> {
     /// 主蛇死了
     /// </summary>
     void OnMainSnakeDeath(Snake mainSnake) {
-        for (int i = 0; i < mFXModelList.Count; i++) {
+        // Walked from the end: a model destroyed here unregisters itself and leaves the list.
+        for (int i = mFXModelList.Count - 1; i >= 0; i--) {
             mFXModelList[i].DoAfterSnakeDeath();
         }
     }

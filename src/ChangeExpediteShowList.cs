@@ -3,9 +3,9 @@ using UnityEngine;
 public class ChangeExpediteShowList : ChangeExpediteShow{
 
 	/// <summary>
-	/// Never assigned in this class, so ShowNormal depends on it being set elsewhere.
+	/// Set in the inspector: the materials ShowNormal puts back, slot by slot.
 	/// </summary>
-	private Material[] normalMaterials;
+	public Material[] normalMaterials;
 
 	public override void ShowExpedite(){		
 		// Renderer.materials returns instanced copies, and every slot is overwritten with the

@@ -37,9 +37,8 @@ public class FoodSVBAnimationController: MonoBehaviour {
 
     void OnEnable() {
         mIsActive = true;
-        // World position is reset to the origin, and the float moves world Y directly rather than
-        // local Y.
-        mTransform.position = Vector3.zero;
+        // Local position is reset to the food's origin, and the float moves local Y.
+        mTransform.localPosition = Vector3.zero;
         mCurrentInterval = Random.Range(0.1f,0.3f);
     }
 
@@ -53,7 +52,7 @@ public class FoodSVBAnimationController: MonoBehaviour {
         }
 
         if(mIsDoFloat) {
-            mFloatPosition = mTransform.position;
+            mFloatPosition = mTransform.localPosition;
             float floatPositionY = mFloatPosition.y;
             float targetPositionY;
 
@@ -64,7 +63,7 @@ public class FoodSVBAnimationController: MonoBehaviour {
                     ref mFloatSmoothVelocity, mFloatDuration
                 );
                 mFloatPosition.y = floatPositionY;
-                mTransform.position = mFloatPosition;
+                mTransform.localPosition = mFloatPosition;
                 // SmoothDamp only comes near the target, so a 0.001 tolerance ends the rise;
                 // velocity is reset for the descent.
                 if(Mathf.Abs(floatPositionY - targetPositionY) <= 0.001) {
@@ -78,7 +77,7 @@ public class FoodSVBAnimationController: MonoBehaviour {
                     ref mFloatSmoothVelocity, mFloatDuration
                 );
                 mFloatPosition.y = floatPositionY;
-                mTransform.position = mFloatPosition;
+                mTransform.localPosition = mFloatPosition;
                 if(Mathf.Abs(floatPositionY) <= 0.001) {
                     // Reaching 0 starts a new float right away, so after the first pause the food
                     // keeps bobbing with no gap.

@@ -116,9 +116,8 @@ public class SausageFeatureCreator : Pools<SausageFeature, SausageFeatureCreator
     public SausageFeature CreateFeature(int index, int skinID)
     {
 
-        // The guard compares the grade against the number of skin slots, not the grades of that
-        // skin; a skinID outside the array is not checked here.
-        if (prefabIndexDic.Length <= index)
+        // A skinID past the skin slots has no effects.
+        if (prefabIndexDic.Length <= skinID)
         {
             return null;
         }
@@ -127,7 +126,7 @@ public class SausageFeatureCreator : Pools<SausageFeature, SausageFeatureCreator
             return CreateFeatureWithIndex(prefabIndexDic[skinID][index]);
         }
         //如果对应的皮肤没有该预制体，选取默认预制体
-        return CreateFeature(index, 0);
+        return skinID == 0 ? null : CreateFeature(index, 0);
     }
 
     /// <summary>

@@ -1,9 +1,11 @@
+using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text;
 using System.Text.RegularExpressions;
+using UnityEngine;
 using Xunit;
 
 namespace Game.Tests
@@ -288,6 +290,86 @@ namespace Game.Tests
                 Assert.True(gained > 0);
                 Assert.Contains("PointCount=\"" + (points + gained) + "\"", second[3].Text);
                 Assert.Contains("PointCount=\"" + (points + gained) + "\"", second.Last().Text);
+            }
+        }
+    }
+
+    /// <summary>
+    /// The endless run's effects, run in this process on the game as the player builds it.
+    /// </summary>
+    [Collection("Engine")]
+    public class EndlessRunInProcessTests
+    {
+        [Fact]
+        public void DeathEffectsComeForEveryGradeAndModelsSetToGoOnDeathAllGo()
+        {
+            string data = Path.Combine(Path.GetTempPath(), "player-test-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(data);
+            File.WriteAllText(Path.Combine(data, "PlayerPrefs.json"), "{\"Ints\":{\"IsFisrtLoginIn\":1}}");
+            var output = new StringWriter();
+            var session = new PlayerSession(new PlayerOptions { DataPath = data }, output);
+            try
+            {
+                session.Boot();
+                // The rock of a death on a plain block is grade 5, past the five skins; a grade no
+                // skin has and a skin past the table give none.
+                SausageFeatureCreator features = Pools<SausageFeature, SausageFeatureCreator>.Instance;
+                Assert.NotNull(features.CreateFeature((int) SausageFeatureType.RandomRock, 0));
+                Assert.NotNull(features.CreateFeature((int) SausageFeatureType.RandomRock, 4));
+                Assert.Null(features.CreateFeature((int) SausageFeatureType.Cut, 5));
+                Assert.Null(features.CreateFeature(6, 1));
+
+                session.Execute("tap MainMenuUIRoot.EndlessModeCheck");
+                session.Execute("tap MainMenuUIRoot.TouchStartGame");
+                session.Execute("wait 1");
+                var models = Enumerable.Range(0, 3).Select(i => Pool<SausageCutFXModel, SausageCutFXModelCreator>.Instance.CreateModel()).ToList();
+                foreach (SausageCutFXModel model in models)
+                {
+                    model.AutoDestroy = false;
+                    model.needDoActionAfterSnakeDeath = true;
+                    model.disableAfterSnakeDeath = true;
+                }
+                session.Execute("wait 25");
+                Assert.Contains("state=GameOver", output.ToString());
+                Assert.All(models, model => Assert.False(model.gameObject.activeSelf));
+            }
+            finally
+            {
+                foreach (GameObject go in EngineHost.AllObjects)
+                {
+                    if (go.transform.parent == null)
+                    {
+                        UnityEngine.Object.Destroy(go);
+                    }
+                }
+                EngineHost.Step();
+                Directory.Delete(data, true);
+            }
+        }
+
+        [Fact]
+        public void FoodFloatsAboveItsOwnPlace()
+        {
+            var parent = new GameObject("Row");
+            parent.transform.position = new Vector3(2f, 0.5f, 10f);
+            var food = (GameObject) UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Prefab/Sausage/Food/Food_1"), parent.transform);
+            try
+            {
+                Transform model = food.transform.Find("Model");
+                float highest = 0f;
+                for (int i = 0; i < 120; i++)
+                {
+                    EngineHost.Step();
+                    Assert.Equal(new Vector2(2f, 10f), new Vector2(model.position.x, model.position.z));
+                    highest = Math.Max(highest, model.localPosition.y);
+                }
+                // It bobs 0.3 to 0.4 above the food.
+                Assert.InRange(highest, 0.29f, 0.4f);
+            }
+            finally
+            {
+                UnityEngine.Object.Destroy(parent);
+                EngineHost.Step();
             }
         }
     }
