@@ -54,9 +54,10 @@ public class BaseFX : PoolInstanceWithType
 
         if (useRealTime && ps != null && ps.isPlaying)
         {
-            // Simulate pauses the system after stepping it, so Play must follow to keep isPlaying
-            // true next frame.
-            ps.Simulate(Time.unscaledDeltaTime, restart: false, fixedTimeStep: false);
+            // The playing system also advances by scaled time, so only the real time that scaled
+            // time misses is stepped here. Simulate pauses the system after stepping it, so Play
+            // must follow to keep isPlaying true next frame.
+            ps.Simulate(Time.unscaledDeltaTime - Time.deltaTime, restart: false, fixedTimeStep: false);
             ps.Play();
         }
     }

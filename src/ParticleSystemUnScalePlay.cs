@@ -5,10 +5,11 @@ public class ParticleSystemUnScalePlay : MonoBehaviour {
     private void Update()
     {
         // Away from normal time scale, the particles advance by real time so slow motion or pause
-        // does not hold them back.
+        // does not hold them back: the playing system advances by scaled time, and the rest is
+        // stepped here.
         if (Time.timeScale != 1)
         {
-            ps.Simulate(Time.unscaledDeltaTime, false, false);
+            ps.Simulate(Time.unscaledDeltaTime - Time.deltaTime, false, false);
             ps.Play();
         }
     }

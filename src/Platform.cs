@@ -570,6 +570,7 @@ public class Platform : MonoBehaviour
 		tex.ReadPixels(new Rect(0, 0, width, height), 0, 0);
 		tex.Apply();
 		byte[] screenshot = tex.EncodeToPNG();
+		Destroy(tex);
 
 		// The file name comes from the local file time, so repeated captures do not overwrite each
 		// other.

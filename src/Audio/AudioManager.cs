@@ -164,12 +164,12 @@ namespace Audio
 
             if (isFadeIn || isFadeOut)
             {
-                fadeTimer += Time.deltaTime;
-                // When a fade in finishes, music restarts at game volume; a fade out just stops
-                // fading and keeps whatever volume the last step set, which may stop short of the
-                // target.
+                fadeTimer += Time.unscaledDeltaTime;
+                // When a fade ends, music is set to its target; after a fade in it restarts at game
+                // volume.
                 if (fadeTimer >= fadeDuration)
                 {
+                    BGMAudioSource.volume = fadeEndVolume;
                     if (isFadeIn)
                     {
                         PlayBG(BGMGameVolume);
