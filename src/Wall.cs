@@ -83,7 +83,7 @@ public class WallCreator : Pools<Wall, WallCreator>
         // scene's own pair.
         int id = 2 * SceneManager.CurrentSceneID + (length - 1);
 
-        id = Mathf.Clamp(id, 0, mPrefabCount);
+        id = Mathf.Clamp(id, 0, mPrefabCount - 1);
 
         return CreatePoolInstanceType(id);
     }
@@ -108,7 +108,7 @@ public class WallCreator : Pools<Wall, WallCreator>
     /// </summary>
     void SupplementPool(int prefabID)
     {
-        if (prefabID > mPrefabCount)
+        if (prefabID >= mPrefabCount)
         {
             return;
         }

@@ -38,6 +38,18 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TheLastSceneLaysItsWallsOfEveryLength()
+        {
+            using (var run = new PlayerRun())
+            {
+                MenuJobTests.Store(run, "\"IsFisrtLoginIn\": 1, \"CurrentSceneID\": 5");
+                string output = run.Play("tap MainMenuUIRoot.TouchStartGame;wait 0.5;toggle GameMenuUIRoot.InvincibleToggle;wait 5;wait 5;wait 5", "--fortest");
+                Assert.Contains(" wall(", output);
+                Assert.DoesNotContain("Exception", run.Errors);
+            }
+        }
+
+        [Fact]
         public void ChallengeChosenFromTheListIsPlayedAndSaved()
         {
             using (var run = new PlayerRun())
