@@ -29,6 +29,7 @@ public class GameController : SingletonUnity<GameController>
     private float mEndlessPlayTime;  //无尽模式游戏总时间
     private float mEndlessRevivePlayTime;    //无尽模式复活后游戏时间
     private float mCurrentGamePlayTime; //当前对局游戏时间
+    private float mSavedGameTime; //game time already added to the total play time
 
     private float firstPlayTimeStep = 10f;//首次游戏时长区间间隔
     private int firstPlayLevelMax = 30;//首次游戏时长区间最大等级
@@ -502,10 +503,11 @@ public class GameController : SingletonUnity<GameController>
 
 
         Platform.SaveGameExitPage(SingletonUnity<UIManager>.Instance.CurrentInterface.ToString());
-        // GameTime is Time.time since startup, so each save adds the whole session time to the
-        // running total again; minutes are floored.
+        // GameTime is Time.time since startup, so each save adds only the time since the last
+        // save to the running total; minutes are floored.
         int current = (int)(GameTime / 60);
-        SingletonUnity<GameStatistics>.Instance.TotalGamePlayTime += GameTime;
+        SingletonUnity<GameStatistics>.Instance.TotalGamePlayTime += GameTime - mSavedGameTime;
+        mSavedGameTime = GameTime;
         float actualCount = SingletonUnity<GameStatistics>.Instance.TotalGamePlayTime;
         int total = (int)(actualCount / 60);
         Platform.SaveGamePlayTime((int)current, (int)total);

@@ -147,6 +147,11 @@ namespace Game.Tests
                 Assert.Equal(5, (int)ints["TotalNumberOfGame"]);
                 Assert.Equal(5, (int)ints["NumberOfGameFromLastChallenge"]);
                 Assert.Equal(1, (int)ints["ChallengeNeedNotice_Key"]);
+                // Quitting saves on focus loss and again on quit; the total counts the session once.
+                MatchCollection saves = Regex.Matches(run.Errors, @"saveGamePlayTime (\d+) (\d+)");
+                Assert.Equal(2, saves.Count);
+                Assert.All(saves, save => Assert.Equal(save.Groups[1].Value, save.Groups[2].Value));
+                Assert.NotEqual("0", saves[0].Groups[1].Value);
             }
         }
 
