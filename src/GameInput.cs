@@ -18,7 +18,7 @@ public class GameInput : SingletonUnity<GameInput>
         get
         {
             // Swipe distance in pixels is turned into centimetres, e.g. 160 px at 320 dpi gives
-            // 0.5 inch, 1.27 cm; a reported dpi of 0 makes this divide by zero.
+            // 0.5 inch, 1.27 cm.
             float result = (mOffsetX / mDPI) * mInchToCentimeter;
             if (SingletonUnity<SnakeSetting>.Instance.IsReverse)
             {
@@ -45,8 +45,8 @@ public class GameInput : SingletonUnity<GameInput>
     void Start()
     {
         IsDown = false;
-        // dpi is read once at start.
-        mDPI = Screen.dpi;
+        // dpi is read once at start; an unknown dpi (0) counts as Android's baseline 160.
+        mDPI = Screen.dpi > 0 ? Screen.dpi : 160f;
     }
 
     //手指按下响应

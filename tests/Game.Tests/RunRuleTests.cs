@@ -83,6 +83,28 @@ namespace Game.Tests
             Assert.Equal(interval, SnakeAfter(30, 0, 0f, hits, false).GetCollidedInterval(), 4);
         }
 
+        [Fact]
+        public void AnUnknownScreenDpiSteersAsTheBaselineDensity()
+        {
+            // A device that cannot tell its density reports 0 dpi.
+            EngineHost.SetScreen(Screen.width, Screen.height, 0f);
+            GameInput input = new GameObject("GameInput").AddComponent<GameInput>();
+            try
+            {
+                EngineHost.Step();
+                EasyTouch.HostTouchStart(540, 960);
+                EasyTouch.HostTouchMove(700, 960);
+                // 160 px at 160 dpi is one inch.
+                Assert.Equal(2.54f, input.Horizontal, 3);
+            }
+            finally
+            {
+                EasyTouch.HostTouchEnd();
+                EngineHost.SetScreen(Screen.width, Screen.height, 320f);
+                UnityEngine.Object.Destroy(input.gameObject);
+            }
+        }
+
         [Theory]
         [InlineData(0, "0-49")]
         [InlineData(49, "0-49")]
