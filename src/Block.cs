@@ -281,7 +281,7 @@ public class Block : Spawnable {
             if (res && !mIsInScreen) {
                 EnterScreen();
             }
-            if (res && mIsInScreen) {
+            if (!res && mIsInScreen) {
                 ExitScreen();
             }
             mIsInScreen = res;

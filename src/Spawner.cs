@@ -104,6 +104,7 @@ public class Spawner : SingletonUnity<Spawner>
 
         // Reallocated on every load, so a changed Column count takes effect.
         hasWall = new bool[SingletonUnity<SpawnSetting>.Instance.Column];
+        currentLineBlocks = new Block[SingletonUnity<SpawnSetting>.Instance.Column];
         for (int i = 0; i < hasWall.Length; i++)
         {
             hasWall[i] = false;
