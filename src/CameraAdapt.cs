@@ -188,8 +188,8 @@ public class CameraAdapt : MonoBehaviour
 
         mMainSnakeDeath = false;
         rateTweener.Pause();
-        // deathTweener and hammerSmashTwneer are only created on first use, so these calls assume
-        // that event has already happened.
+        // deathTweener and hammerSmashTwneer are only created on first use; pausing one not yet
+        // created does nothing.
         deathTweener.Pause();
         isClosing = false;
 

@@ -23,7 +23,7 @@ public class FollowMainSnake : MonoBehaviour
 		Messenger.AddListener<Snake>(MsgType.OnMainSnakeChange, SetTarget);
 	}
 
-	void OnDisable()
+	void OnDestroy()
 	{
 		Messenger.RemoveListener<Snake>(MsgType.OnMainSnakeChange, SetTarget);
 	}

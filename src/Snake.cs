@@ -243,9 +243,11 @@ public class Snake : PoolInstance
 
         mSnakeLength = 0;
         Score = 0;
-        SingletonUnity<GameController>.Instance.Score = 0;
+        if(IsMainSnake)
+            SingletonUnity<GameController>.Instance.Score = 0;
         mCurrentDistance = 0;
         mIsDeath = false;
+        CurrentCollidedBlock = null;
         for(int i = 0; i < DisableOnSnakeDeathGOs.Length; i++) {
             DisableOnSnakeDeathGOs[i].SetActive(false);
         }
@@ -334,11 +336,11 @@ public class Snake : PoolInstance
             if(headDir == Vector3.zero) {
                 headDir = Vector3.forward;
             }
-            // Angles are taken in the x/z plane with Atan2(z, x), so SmoothDampAngle turns the
-            // head smoothly through the shortest way.
+            // Angles are taken in the x/z plane with Atan2(z, x) and smoothed in degrees, so
+            // SmoothDampAngle turns the head smoothly through the shortest way.
             float currentDir = VectorToRadian(mHead.Model.forward);
             float targetDir = VectorToRadian(headDir);
-            float newDir = Mathf.SmoothDampAngle(currentDir, targetDir, ref mCurrentHeadAngleVelocity, mHeadDirectionSmoothTime);
+            float newDir = Mathf.SmoothDampAngle(currentDir * Mathf.Rad2Deg, targetDir * Mathf.Rad2Deg, ref mCurrentHeadAngleVelocity, mHeadDirectionSmoothTime) * Mathf.Deg2Rad;
             headDir = RadianToVector(newDir);
             if(headDir == Vector3.zero)
                 headDir = Vector3.forward;
@@ -454,7 +456,8 @@ public class Snake : PoolInstance
         mHeadPosition = mPath[0];
 
         Score = 0;
-        SingletonUnity<GameController>.Instance.Score = 0;
+        if(IsMainSnake)
+            SingletonUnity<GameController>.Instance.Score = 0;
         mStartPosZ = Position.z;
         mCurrentDistance = 0;
         mIsDeath = false;

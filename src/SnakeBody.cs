@@ -29,7 +29,7 @@ public class SnakeBody : PoolInstanceWithType
         set
         {
             mIsHead = value;
-            if(value)
+            if(value && AnimationController != null)
             {
                 AnimationController.ResetToBegin();
             }
