@@ -295,7 +295,7 @@ namespace Game.Tests
     }
 
     /// <summary>
-    /// The endless run's effects, run in this process on the game as the player builds it.
+    /// The endless run played in this process, where the game's objects and settings can be reached.
     /// </summary>
     [Collection("Engine")]
     public class EndlessRunInProcessTests
@@ -303,14 +303,8 @@ namespace Game.Tests
         [Fact]
         public void DeathEffectsComeForEveryGradeAndModelsSetToGoOnDeathAllGo()
         {
-            string data = Path.Combine(Path.GetTempPath(), "player-test-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(data);
-            File.WriteAllText(Path.Combine(data, "PlayerPrefs.json"), "{\"Ints\":{\"IsFisrtLoginIn\":1}}");
-            var output = new StringWriter();
-            var session = new PlayerSession(new PlayerOptions { DataPath = data }, output);
-            try
+            using (var game = new InProcessGame())
             {
-                session.Boot();
                 // The rock of a death on a plain block is grade 5, past the five skins; a grade no
                 // skin has and a skin past the table give none.
                 SausageFeatureCreator features = Pools<SausageFeature, SausageFeatureCreator>.Instance;
@@ -319,9 +313,7 @@ namespace Game.Tests
                 Assert.Null(features.CreateFeature((int) SausageFeatureType.Cut, 5));
                 Assert.Null(features.CreateFeature(6, 1));
 
-                session.Execute("tap MainMenuUIRoot.EndlessModeCheck");
-                session.Execute("tap MainMenuUIRoot.TouchStartGame");
-                session.Execute("wait 1");
+                game.Play("tap MainMenuUIRoot.EndlessModeCheck;tap MainMenuUIRoot.TouchStartGame;wait 1");
                 var models = Enumerable.Range(0, 3).Select(i => Pool<SausageCutFXModel, SausageCutFXModelCreator>.Instance.CreateModel()).ToList();
                 foreach (SausageCutFXModel model in models)
                 {
@@ -329,21 +321,31 @@ namespace Game.Tests
                     model.needDoActionAfterSnakeDeath = true;
                     model.disableAfterSnakeDeath = true;
                 }
-                session.Execute("wait 25");
-                Assert.Contains("state=GameOver", output.ToString());
+                game.Play("wait 25");
+                Assert.Contains("state=GameOver", game.Output.ToString());
                 Assert.All(models, model => Assert.False(model.gameObject.activeSelf));
             }
-            finally
+        }
+
+        [Fact]
+        public void ALaterRunLaysRowsAcrossAWiderTrack()
+        {
+            int exceptions = EngineHost.ExceptionCount;
+            using (var game = new InProcessGame())
             {
-                foreach (GameObject go in EngineHost.AllObjects)
+                try
                 {
-                    if (go.transform.parent == null)
-                    {
-                        UnityEngine.Object.Destroy(go);
-                    }
+                    game.Play("tap MainMenuUIRoot.EndlessModeCheck;tap MainMenuUIRoot.TouchStartGame;wait 25;tap GameOverMenuUIRoot.Restart;wait 3");
+                    // The track is set seven columns wide before the next run.
+                    SpawnSetting.Instance.PColumn = 7;
+                    game.Play("tap MainMenuUIRoot.TouchStartGame;wait 10");
+                    Assert.Matches(@"block\(3\.0\)=\d+", game.Output.ToString());
+                    Assert.Equal(exceptions, EngineHost.ExceptionCount);
                 }
-                EngineHost.Step();
-                Directory.Delete(data, true);
+                finally
+                {
+                    SpawnSetting.Instance.PColumn = 5;
+                }
             }
         }
 

@@ -136,32 +136,13 @@ namespace Game.Tests
         [Fact]
         public void PickingAnotherChallengeReplacesTheGoalPickedBefore()
         {
-            string data = Path.Combine(Path.GetTempPath(), "player-test-" + Guid.NewGuid().ToString("N"));
-            var session = new PlayerSession(new PlayerOptions { DataPath = data }, new StringWriter());
-            try
+            using (var game = new InProcessGame())
             {
-                session.Boot();
-                foreach (string line in new[] { "tap MainMenuUIRoot.ToChallengeMenu", "tap ChallengeMenuUIRoot.ChooseChallengeWithIndex 8",
-                    "tap ChallengeConfirmPop.Cancel", "tap ChallengeMenuUIRoot.ChooseChallengeWithIndex 9", "wait 0.1" })
-                {
-                    session.Execute(line);
-                }
+                game.Play("tap MainMenuUIRoot.ToChallengeMenu;tap ChallengeMenuUIRoot.ChooseChallengeWithIndex 8;" +
+                    "tap ChallengeConfirmPop.Cancel;tap ChallengeMenuUIRoot.ChooseChallengeWithIndex 9;wait 0.1");
                 ChallengeGoal_Base[] goals = ChallengeManager.Instance.GetComponents<ChallengeGoal_Base>();
                 Assert.Equal(new ChallengeGoal_Base[] { ChallengeManager.Instance.goal }, goals);
                 Assert.Equal("Reverse Row", goals[0].ChallengeName);
-            }
-            finally
-            {
-                // Leaves no game behind for the next test in this process.
-                foreach (GameObject go in EngineHost.AllObjects)
-                {
-                    if (go.transform.parent == null)
-                    {
-                        UnityEngine.Object.Destroy(go);
-                    }
-                }
-                EngineHost.Step();
-                Directory.Delete(data, true);
             }
         }
     }

@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using UnityEngine;
 
 namespace Game.Tests
 {
@@ -52,6 +53,47 @@ namespace Game.Tests
             catch (IOException)
             {
             }
+        }
+    }
+
+    /// <summary>
+    /// The game as the player builds it, booted in this process (a returning player) so that its
+    /// objects can be reached; disposing it destroys every object left behind.
+    /// </summary>
+    public sealed class InProcessGame : IDisposable
+    {
+        private readonly PlayerRun mData = new PlayerRun();
+        public readonly StringWriter Output = new StringWriter();
+
+        public InProcessGame()
+        {
+            File.WriteAllText(Path.Combine(mData.DataPath, "PlayerPrefs.json"), "{\"Ints\":{\"IsFisrtLoginIn\":1}}");
+            Session = new PlayerSession(new PlayerOptions { DataPath = mData.DataPath }, Output);
+            Session.Boot();
+        }
+
+        public readonly PlayerSession Session;
+
+        /// <summary>Runs player commands, separated by ';'.</summary>
+        public void Play(string commands)
+        {
+            foreach (string line in commands.Split(';'))
+            {
+                Session.Execute(line);
+            }
+        }
+
+        public void Dispose()
+        {
+            foreach (GameObject go in EngineHost.AllObjects)
+            {
+                if (go.transform.parent == null)
+                {
+                    UnityEngine.Object.Destroy(go);
+                }
+            }
+            EngineHost.Step();
+            mData.Dispose();
         }
     }
 }
