@@ -517,11 +517,11 @@ public class MainMenuUIRoot : BaseView {
     }
 
     /// <summary>
-    /// Any press or release event starts the game. The menu slides out, and Update calls StartGame
+    /// A press (not its release) starts the game. The menu slides out, and Update calls StartGame
     /// once ShiftOutTime has elapsed.
     /// </summary>
     private void TouchStartGame(GameObject go, bool isPress) {
-        if (!SingletonUnity<GameController>.Instance.isFakeLodingHided || !SingletonUnity<UIManager>.Instance.CanInteraction) {
+        if (!isPress || !SingletonUnity<GameController>.Instance.isFakeLodingHided || !SingletonUnity<UIManager>.Instance.CanInteraction) {
             return;
         }
 
