@@ -62,17 +62,15 @@ namespace Game.Tests
     /// </summary>
     public sealed class InProcessGame : IDisposable
     {
-        private readonly PlayerRun mData = new PlayerRun();
+        private readonly PlayerRun mData = EndlessRunTests.NewPlayer();
         public readonly StringWriter Output = new StringWriter();
+        public readonly PlayerSession Session;
 
-        public InProcessGame()
+        public InProcessGame(GameTheme theme = GameTheme.Sausage)
         {
-            File.WriteAllText(Path.Combine(mData.DataPath, "PlayerPrefs.json"), "{\"Ints\":{\"IsFisrtLoginIn\":1}}");
-            Session = new PlayerSession(new PlayerOptions { DataPath = mData.DataPath }, Output);
+            Session = new PlayerSession(new PlayerOptions { Theme = theme, DataPath = mData.DataPath }, Output);
             Session.Boot();
         }
-
-        public readonly PlayerSession Session;
 
         /// <summary>Runs player commands, separated by ';'.</summary>
         public void Play(string commands)

@@ -19,14 +19,6 @@ namespace Game.Tests
 
         private const string ThreeEndlessGames = "tap MainMenuUIRoot.EndlessModeCheck" + EndlessGame + EndlessGame + EndlessGame;
 
-        /// <summary>A player who has already played once, so the start tap begins a run.</summary>
-        private static PlayerRun ReturningPlayer()
-        {
-            var run = new PlayerRun();
-            File.WriteAllText(PrefsPath(run), "{\"Ints\":{\"IsFisrtLoginIn\":1}}");
-            return run;
-        }
-
         private static string PrefsPath(PlayerRun run)
         {
             return Path.Combine(run.DataPath, "PlayerPrefs.json");
@@ -63,7 +55,7 @@ namespace Game.Tests
         [Fact]
         public void AdsBannerAndInterstitialFollowTheRulesAndNoneWithoutAds()
         {
-            using (PlayerRun run = ReturningPlayer())
+            using (PlayerRun run = EndlessRunTests.NewPlayer())
             {
                 string output = run.Play(ThreeEndlessGames);
                 // Banner after 18 s; the third session end allows one interstitial, whose close
@@ -75,7 +67,7 @@ namespace Game.Tests
                 Assert.Contains("[MainMenuUIRoot]", LastStep(output));
                 Assert.DoesNotContain("Exception", run.Errors);
             }
-            using (PlayerRun run = ReturningPlayer())
+            using (PlayerRun run = EndlessRunTests.NewPlayer())
             {
                 string output = run.Play(ThreeEndlessGames, "--noads");
                 Assert.Contains("Ads_Show Banner", run.Errors);
@@ -138,7 +130,7 @@ namespace Game.Tests
         [Fact]
         public void AnalyticsReachTheActivityAndFiveGamesSetTheChallengeNotice()
         {
-            using (PlayerRun run = ReturningPlayer())
+            using (PlayerRun run = EndlessRunTests.NewPlayer())
             {
                 run.Play(ThreeEndlessGames + EndlessGame + EndlessGame);
                 Assert.Equal(5, Count(run.Errors, "flurryLogEventMap Score Score_Endless_Death"));
@@ -158,7 +150,7 @@ namespace Game.Tests
         [Fact]
         public void QualityFollowsDeviceMemoryAndARunPlaysOnTheWorstLevel()
         {
-            using (PlayerRun run = ReturningPlayer())
+            using (PlayerRun run = EndlessRunTests.NewPlayer())
             {
                 string output = run.Play("tap MainMenuUIRoot.EndlessModeCheck;tap MainMenuUIRoot.TouchStartGame;wait 22", "--memory 900");
                 Assert.Contains("flurryLogEventMap Phone Phone_Quality_Level Worst", run.Errors);
@@ -171,7 +163,7 @@ namespace Game.Tests
         [Fact]
         public void TestToolsAddSegmentsToggleCheatsAndGrantPointsAndSkins()
         {
-            using (PlayerRun run = ReturningPlayer())
+            using (PlayerRun run = EndlessRunTests.NewPlayer())
             {
                 string output = run.Play("tap MainMenuUIRoot.ToSkinMenu;tap SkinMenuUIRoot.Test_GainPoint;"
                     + "tap SkinMenuUIRoot.SkinItemButtonClick 4;tap AchievementProgressPop.Test_UnlockSkin;"
@@ -208,41 +200,20 @@ namespace Game.Tests
         [Fact]
         public void PenguinThemeLoadsItsPrefabSetAndARunPlaysToGameOver()
         {
-            string data = Path.Combine(Path.GetTempPath(), "player-test-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(data);
-            File.WriteAllText(Path.Combine(data, "PlayerPrefs.json"), "{\"Ints\":{\"IsFisrtLoginIn\":1}}");
-            var output = new StringWriter();
-            var session = new PlayerSession(new PlayerOptions { Theme = GameTheme.Penguin, DataPath = data }, output);
             int exceptions = EngineHost.ExceptionCount;
-            try
+            using (var game = new InProcessGame(GameTheme.Penguin))
             {
-                session.Boot();
-                session.Execute("tap MainMenuUIRoot.EndlessModeCheck");
-                session.Execute("tap MainMenuUIRoot.TouchStartGame");
-                session.Execute("wait 3");
+                game.Play("tap MainMenuUIRoot.EndlessModeCheck;tap MainMenuUIRoot.TouchStartGame;wait 3");
                 GameObject[] live = EngineHost.AllObjects.Where(go => go.activeInHierarchy).ToArray();
                 Assert.Contains(live, go => go.GetComponent<Weather>() != null && go.name.StartsWith("Snowing"));
                 Assert.Contains(live, go => go.GetComponent<PenguinBodyAnimationController>() != null);
                 Assert.Contains(live, go => go.GetComponents<MonoBehaviour>().Any(c => c.GetType().Name.StartsWith("FoodPenguin")));
                 Assert.Equal("Prefab/Penguin/", GameController.Instance.PrefabPathPrefix);
 
-                session.Execute("wait 20");
-                Assert.Contains("state=GameOver", output.ToString());
-                Assert.Contains("[GameOverMenuUIRoot]", output.ToString());
+                game.Play("wait 20");
+                Assert.Contains("state=GameOver", game.Output.ToString());
+                Assert.Contains("[GameOverMenuUIRoot]", game.Output.ToString());
                 Assert.Equal(exceptions, EngineHost.ExceptionCount);
-            }
-            finally
-            {
-                // Leaves no game behind for the next test in this process.
-                foreach (GameObject go in EngineHost.AllObjects)
-                {
-                    if (go.transform.parent == null)
-                    {
-                        UnityEngine.Object.Destroy(go);
-                    }
-                }
-                EngineHost.Step();
-                Directory.Delete(data, true);
             }
         }
 
