@@ -1,4 +1,4 @@
-using UnityEngine; // add for pass compiler
+using UnityEngine;
 
 /// <summary>
 /// Overloads by arity, from zero to three arguments.
