@@ -239,27 +239,27 @@ public class CameraAdapt : MonoBehaviour
             // random rock.
             int type = (int) SausageFeatureType.RandomRock;
 
-            if ((block as DeathBlock).Type == 0)
+            if (block.Type == 0)
             {
                 type = (int) SausageFeatureType.Cut;
                 rotateAngle = UnityEngine.Random.Range(-10f, 10f);
             }
-            else if ((block as DeathBlock).Type == 1)
+            else if (block.Type == 1)
             {
                 type = (int) SausageFeatureType.Burn;
                 rotateAngle = UnityEngine.Random.Range(-10f, 10f);
             }
-            else if ((block as DeathBlock).Type == 2)
+            else if (block.Type == 2)
             {
                 type = (int) SausageFeatureType.Scissors;
                 rotateAngle = UnityEngine.Random.Range(-5f, 5f);
             }
-            else if ((block as DeathBlock).Type == 3)
+            else if (block.Type == 3)
             {
                 type = (int) SausageFeatureType.Scissors1;
                 rotateAngle = UnityEngine.Random.Range(-5f, 5f);
             }
-            else if ((block as DeathBlock).Type == 4)
+            else if (block.Type == 4)
             {
                 type = (int) SausageFeatureType.Electric;
                 rotateAngle = UnityEngine.Random.Range(-10f, 10f);

@@ -12,9 +12,9 @@ public abstract class DDSingleton<T> : MonoBehaviour where T : DDSingleton<T>
 			// still returned.
 			if (object.ReferenceEquals(DDSingleton<T>._instance, null))
 			{
-				return (T)(object)null;
+				return null;
 			}
-			return (T)(object)DDSingleton<T>._instance;
+			return (T)DDSingleton<T>._instance;
 		}
 	}
 
@@ -23,13 +23,13 @@ public abstract class DDSingleton<T> : MonoBehaviour where T : DDSingleton<T>
 	protected virtual void Awake()
 	{
 		// Unity's check counts a destroyed instance as null, so a new copy replaces it.
-		if ((Object)DDSingleton<T>._instance == (Object)null)
+		if (DDSingleton<T>._instance == null)
 		{
 			DDSingleton<T>._instance = this;
 			InitOnAwake();
 			return;
 		}
-		if ((Object)DDSingleton<T>._instance != (Object)this)
+		if (DDSingleton<T>._instance != this)
 		{
 			Debug.LogWarning(DDSingleton<T>._instance.name + "already created, destroy this new one!");
 			Object.Destroy(base.gameObject);

@@ -204,7 +204,7 @@ public class GameController : SingletonUnity<GameController>
             UnityEngine.Debug.LogError("load prefab error; path : " + path);
             return;
         }
-        GameObject go_0 = Instantiate(go) as GameObject;
+        GameObject go_0 = Instantiate(go);
         if (go_0 != null)
         {
             go_0.transform.SetParent(this.transform);
@@ -510,7 +510,7 @@ public class GameController : SingletonUnity<GameController>
         mSavedGameTime = GameTime;
         float actualCount = SingletonUnity<GameStatistics>.Instance.TotalGamePlayTime;
         int total = (int)(actualCount / 60);
-        Platform.SaveGamePlayTime((int)current, (int)total);
+        Platform.SaveGamePlayTime(current, total);
     }
     /// <summary>
     /// 继续游戏

@@ -42,7 +42,7 @@ namespace BG
             {
                 mTransform.position = new Vector3(mTransform.position.x, mTransform.position.y,
                     mTransform.position.z +
-                    mLength * (float) Pools<BGPlane, BGScrollingController>.Instance.PlaneCount);
+                    mLength * Pools<BGPlane, BGScrollingController>.Instance.PlaneCount);
             }
         }
     }
