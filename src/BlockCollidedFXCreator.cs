@@ -25,7 +25,6 @@ public class BlockCollidedFXCreator : Pool<BlockCollidedFX, BlockCollidedFXCreat
 
     public BlockCollidedFX CreateBlockCollidedFX()
     {
-        BlockCollidedFX fx = CreatePoolInstance();
-        return fx;
+        return CreatePoolInstance();
     }
 }

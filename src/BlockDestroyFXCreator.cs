@@ -25,7 +25,6 @@ public class BlockDestroyFXCreator : Pool<BlockDestroyFX, BlockDestroyFXCreator>
 
     public BlockDestroyFX CreateBlockDestroyFX()
     {
-        BlockDestroyFX fx = CreatePoolInstance();
-        return fx;
+        return CreatePoolInstance();
     }
 }

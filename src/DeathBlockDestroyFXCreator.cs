@@ -34,7 +34,6 @@ public class DeathBlockDestroyFXCreator : Pools<DeathBlockDestroyFX, DeathBlockD
     public DeathBlockDestroyFX CreateDeathBlockDestroyFX()
     {
         // Always takes variant 0.
-        DeathBlockDestroyFX fx = CreatePoolInstanceType(0);
-        return fx;
+        return CreatePoolInstanceType(0);
     }
 }

@@ -131,7 +131,7 @@ public class Food : Spawnable
         head.Snake.EatFood(Value);
         if (HasFX)
         {
-            var hitFood = Pool<HitFoodFX, HitFoodFXCreator>.Instance.CreateHitFoodFXFollowSnake(head.Snake);
+            Pool<HitFoodFX, HitFoodFXCreator>.Instance.CreateHitFoodFXFollowSnake(head.Snake);
         }
 
         DestroyPoolInstance();

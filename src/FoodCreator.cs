@@ -52,9 +52,7 @@ public class FoodCreator : Pools<Food, FoodCreator>
             // An unknown skin falls back to the first loaded prefab.
             prefabID = 0;
         }
-        Food food = CreatePoolInstanceType(prefabID);
-
-        return food;
+        return CreatePoolInstanceType(prefabID);
     }
 
     public Food CreateFood(int value)

@@ -100,8 +100,7 @@ public class MachinePartModelCreator : Pools<MachinePartModel, MachinePartModelC
             return null;
         }
 
-        MachinePartModel instance = CreatePoolInstanceType(prefabIndexEachBlock[blockType][index]);
-        return instance;
+        return CreatePoolInstanceType(prefabIndexEachBlock[blockType][index]);
     }
 
     public MachinePartModel CreateRandomMachinePartModel(int blockType) {
@@ -121,8 +120,7 @@ public class MachinePartModelCreator : Pools<MachinePartModel, MachinePartModelC
         if (prefabIndex >= InstancePrefabList.Count) {
             return null;
         }
-        MachinePartModel instance = CreatePoolInstanceType(prefabIndex);
-        return instance;
+        return CreatePoolInstanceType(prefabIndex);
     }
 
     public int GetGroundTypeCount() {
@@ -133,8 +131,7 @@ public class MachinePartModelCreator : Pools<MachinePartModel, MachinePartModelC
         if (index >= mGroundPrefabIndexList.Count) {
             return null;
         }
-        MachinePartModel instance = CreatePoolInstanceType(mGroundPrefabIndexList[index]);
-        return instance;
+        return CreatePoolInstanceType(mGroundPrefabIndexList[index]);
     }
 
     public MachinePartModel CreateMachinePartGround() {
@@ -151,8 +148,7 @@ public class MachinePartModelCreator : Pools<MachinePartModel, MachinePartModelC
         if (index >= mAwardBlockPrefabIndexList.Count) {
             return null;
         }
-        MachinePartModel instance = CreatePoolInstanceType(mAwardBlockPrefabIndexList[index]);
-        return instance;
+        return CreatePoolInstanceType(mAwardBlockPrefabIndexList[index]);
     }
 
     public MachinePartModel CreateMachinePartAwardBlock() {
