@@ -81,11 +81,11 @@ public class DeathBlock : Block {
     /// </summary>
     protected override void PlayCollisionEffect(SnakeBody snakeBody) {
 
-        if (type == 0) {//切割香肠
+        if (type == DeathBlockType.Cold) {//切割香肠
             SingletonUnity<Audio.AudioManager>.Instance.PlaySoundEffect(Audio.SoundType.CutSausage, 0.2f);
-        } else if (type == 2) {//烧烤香肠
+        } else if (type == DeathBlockType.Heat) {//烧烤香肠
             SingletonUnity<Audio.AudioManager>.Instance.PlaySoundEffect(Audio.SoundType.BurnSausage, 0.5f);
-        } else if (type == 3) {//电击香肠
+        } else if (type == DeathBlockType.Electric) {//电击香肠
             SingletonUnity<Audio.AudioManager>.Instance.PlaySoundEffect(Audio.SoundType.ElectricSausage, 0.8f);
         }
 
@@ -122,7 +122,7 @@ public class DeathBlock : Block {
         if (hasSausageModelFX && collideCount != 0 && collideCount % 3 == 1) {
             BaseFXModel model = null;
             float forceValue = 0;
-            if (type == 0) {//切割香肠
+            if (type == DeathBlockType.Cold) {//切割香肠
                 // Cutting spawns one piece per show type, each with its own random upward impulse.
                 int count = BaseFXModel.typeCount;
                 for (int i = 0; i < count; i++) {
@@ -138,7 +138,7 @@ public class DeathBlock : Block {
                     fxModel.mRigidbody.MovePosition(SausageModelEmissionTS.position);
                     fxModel.mRigidbody.AddForce(forceDirection.normalized * forceValue, ForceMode.Impulse);
                 }
-            } else if (type == 2) {//烤香肠
+            } else if (type == DeathBlockType.Heat) {//烤香肠
                 model = Pool<SausageBurnFXModel, SausageBurnFXModelCreator>.Instance.CreateModel();
                 forceDirection.z = 1;
                 float forceHorizontalRange = 0.5f;
@@ -146,7 +146,7 @@ public class DeathBlock : Block {
                 forceDirection.y = Random.Range(0.1f, forceHorizontalRange);
 
                 forceValue = Random.Range(2f, 4f);
-            } else if (type == 3) {//电击香肠
+            } else if (type == DeathBlockType.Electric) {//电击香肠
                 model = Pool<SausageElectricFXModel, SausageElectricFXModelCreator>.Instance.CreateModel();
                 forceDirection.z = -1;
 
