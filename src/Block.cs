@@ -276,15 +276,15 @@ public class Block : Spawnable {
 
         if (mCheckFrameInterval <= 0) {
 
-            bool res = Check();
+            bool isInScreen = Check();
 
-            if (res && !mIsInScreen) {
+            if (isInScreen && !mIsInScreen) {
                 EnterScreen();
             }
-            if (!res && mIsInScreen) {
+            if (!isInScreen && mIsInScreen) {
                 ExitScreen();
             }
-            mIsInScreen = res;
+            mIsInScreen = isInScreen;
 
             SelectNextCheckInterval();
         }

@@ -183,10 +183,10 @@ public class Food : Spawnable
         Vector3 v = ValuePosTransform.position;
         // Centres the row on ValuePosTransform with list item 0 on the right. For 3 digits with w
         // = 0.4, x is offset by +0.4, 0 and -0.4, so 123 reads left to right.
-        float tmpX = v.x + (count - 1) * w * 0.5f;
+        float startX = v.x + (count - 1) * w * 0.5f;
         for (int i = 0; i < count; i++)
         {
-            v.x = tmpX - i * w;
+            v.x = startX - i * w;
             mNumberList[i].mTransform.position = v;
         }
     }

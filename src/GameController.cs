@@ -198,16 +198,16 @@ public class GameController : SingletonUnity<GameController>
 
     void LoadPrefab(string path)
     {
-        GameObject go = (Resources.Load(path)) as GameObject;
-        if (go == null)
+        GameObject prefab = (Resources.Load(path)) as GameObject;
+        if (prefab == null)
         {
             UnityEngine.Debug.LogError("load prefab error; path : " + path);
             return;
         }
-        GameObject go_0 = Instantiate(go);
-        if (go_0 != null)
+        GameObject instance = Instantiate(prefab);
+        if (instance != null)
         {
-            go_0.transform.SetParent(this.transform);
+            instance.transform.SetParent(this.transform);
         }
     }
 
@@ -508,8 +508,8 @@ public class GameController : SingletonUnity<GameController>
         int current = (int)(GameTime / 60);
         SingletonUnity<GameStatistics>.Instance.TotalGamePlayTime += GameTime - mSavedGameTime;
         mSavedGameTime = GameTime;
-        float actualCount = SingletonUnity<GameStatistics>.Instance.TotalGamePlayTime;
-        int total = (int)(actualCount / 60);
+        float totalPlayTime = SingletonUnity<GameStatistics>.Instance.TotalGamePlayTime;
+        int total = (int)(totalPlayTime / 60);
         Platform.SaveGamePlayTime(current, total);
     }
     /// <summary>

@@ -284,14 +284,14 @@ public class LevelManager : SingletonUnity<LevelManager> {
                           + SpawnSetting.Instance.ScopeFixScreen   // Scope: The initial distance between the player and the map.
                           + Spawner.Instance.mFixedZ;  // FixedZ: Part of the map front of the scope.
 
-        Snake left_snake = Pool<Snake, SnakeManager>.Instance.MainSnake;
+        Snake mainSnake = Pool<Snake, SnakeManager>.Instance.MainSnake;
 
-        if (left_snake == null) {
+        if (mainSnake == null) {
             Debug.LogError("No Main Snake");
             return;
         }
 
-        float curDistance = left_snake.Distance;
+        float curDistance = mainSnake.Distance;
         
         if (curDistance < mCurDistance) {
             curDistance = mCurDistance;
