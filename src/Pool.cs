@@ -69,7 +69,7 @@ public class Pool<InstanceType, T> : PoolBase where InstanceType : PoolInstance 
     }
  
     private InstanceType GeneratePoolInstance() {
-        InstanceType instance = Instantiate(InstancePrefab) as InstanceType;
+        InstanceType instance = Instantiate(InstancePrefab);
        
         if(instance == null) {
             Debug.LogWarning("create instance failure");

@@ -212,7 +212,7 @@ public class Pools<InstanceType, T> : PoolBase where InstanceType : PoolInstance
             return null;
         }
 
-        InstanceType instance = Instantiate(InstancePrefabList[index]) as InstanceType;
+        InstanceType instance = Instantiate(InstancePrefabList[index]);
 
         if (instance != null)
         {

@@ -126,7 +126,7 @@ public class SnakeBody : PoolInstanceWithType
         // Skins without a face prefab keep only their normal face and get no added face
         // controller.
         if (SkinFacePrefab == null) return;
-        var skinFaceGO = Instantiate(SkinFacePrefab) as SnakeBodySkinFace;
+        var skinFaceGO = Instantiate(SkinFacePrefab);
         skinFaceGO.mTransform.SetParent(SkinFaceRoot);
         skinFaceGO.mTransform.localPosition = Vector3.zero;
         skinFaceGO.mTransform.localRotation = Quaternion.identity;

@@ -53,7 +53,7 @@ public class WeatherManager : SingletonUnity<WeatherManager>
         {
             // For Penguin this loads Prefab/Weather/Snowing.
             var weatherClone = Resources.Load<Weather>(mPathPrefix + mWeatherPath[type]);
-            var weatherIns = (Instantiate(weatherClone) as Weather);
+            var weatherIns = Instantiate(weatherClone);
             weatherList.Add(weatherIns);
             // Dictionary.Add throws on a duplicate key, so this runs only when the type is not yet
             // loaded.
