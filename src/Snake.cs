@@ -350,11 +350,11 @@ public class Snake : PoolInstance
         int pathIndex = 0;
         int bodyIndex = 1;
         // Spacing between consecutive segments is the head length plus a gap of 0.1.
-        float remainingDistance = mHead.Length + 0.1f;
-        float dis = remainingDistance;
+        float bodySpacing = mHead.Length + 0.1f;
+        float dis = bodySpacing;
         Vector3 currentPosition = mHead.mTransform.position;
         Vector3 currentForward = mHead.Model.forward;
-        // Walks the path from newest to oldest, dropping a body every `remainingDistance` along
+        // Walks the path from newest to oldest, dropping a body every `bodySpacing` along
         // it; the leftover distance carries over into the next path segment.
         while(pathIndex < mPath.Count - 1 && bodyIndex < mSnakeBodyList.Count) {
             Vector3 start = mPath[pathIndex];
@@ -397,7 +397,7 @@ public class Snake : PoolInstance
                     // the next body starts one full spacing further on.
                     absDistance -= dis;
                     start = currentPosition;
-                    dis = remainingDistance;
+                    dis = bodySpacing;
                 }
                 // Carries the unused part of the spacing into the next path segment.
                 dis -= absDistance;

@@ -100,7 +100,7 @@ public class SnakeLengthInfo : MonoBehaviour
             float baseRadian = VectorToRadian(Vector3.forward);
             float tSize = 0.44f;
             float bSize = 0.31f;
-            float ssss = Mathf.Sqrt(tSize * tSize + bSize * bSize);
+            float diagonal = Mathf.Sqrt(tSize * tSize + bSize * bSize);
             Vector3 vec = new Vector3(tSize, 0, bSize);
 
 
@@ -112,10 +112,10 @@ public class SnakeLengthInfo : MonoBehaviour
             }
             // Keeps the vector length equal to the (0.44, 0.31) diagonal while its x part shrinks
             // to c, and rotates forward by the angle difference.
-            float d = Mathf.Sqrt(ssss * ssss - c * c);
+            float d = Mathf.Sqrt(diagonal * diagonal - c * c);
             Vector3 vec2 = new Vector3(c, 0, d);
-            float num = VectorToRadian(vec2) - VectorToRadian(vec);
-            Vector3 tagVec = RadianToVector(baseRadian + num);
+            float deltaRadian = VectorToRadian(vec2) - VectorToRadian(vec);
+            Vector3 tagVec = RadianToVector(baseRadian + deltaRadian);
             LengthInfo.forward = tagVec;
             ValuePosTransform.position = KeepValueForward.position;
         }

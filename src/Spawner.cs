@@ -267,7 +267,7 @@ public class Spawner : SingletonUnity<Spawner>
             {
                 isSecondLineInGroup = true;
             }
-            int blockIndex = Random.Range(SingletonUnity<SpawnSetting>.Instance.BlockInBlockLine.min, SingletonUnity<SpawnSetting>.Instance.BlockInBlockLine.max + 1);
+            int blockCount = Random.Range(SingletonUnity<SpawnSetting>.Instance.BlockInBlockLine.min, SingletonUnity<SpawnSetting>.Instance.BlockInBlockLine.max + 1);
             canChooseIndex.Clear();
             for (int i = 0; i < SingletonUnity<SpawnSetting>.Instance.Column; i++)
             {
@@ -276,8 +276,8 @@ public class Spawner : SingletonUnity<Spawner>
             
             blockIndexes.Clear();
             // Removing both neighbours means no two blocks sit side by side. The loop can stop
-            // early, so a row may get fewer blocks than blockIndex.
-            for (int i = 0; i < blockIndex; i++)
+            // early, so a row may get fewer blocks than blockCount.
+            for (int i = 0; i < blockCount; i++)
             {
                 int index = Random.Range(0, canChooseIndex.Count);
                 int realIndex = canChooseIndex[index];
@@ -303,7 +303,7 @@ public class Spawner : SingletonUnity<Spawner>
 
 		// One random column per row. It is the capped gift block in a section row, and with
 		// SetHole it is left open.
-		int r = Random.Range (0, SingletonUnity<SpawnSetting>.Instance.Column);
+		int randomColumn = Random.Range (0, SingletonUnity<SpawnSetting>.Instance.Column);
 
 		int mark = 0;
         int blockWithoutFoodIndex = -1;
@@ -356,7 +356,7 @@ public class Spawner : SingletonUnity<Spawner>
             }
           
 				
-			if (SingletonUnity<SpawnSetting>.Instance.SetHole && r == i) {
+			if (SingletonUnity<SpawnSetting>.Instance.SetHole && randomColumn == i) {
 				shouldGenerateBlock = false;
 			}
 			// With SetHole, no blocks at all while the section counter is 0 or interval-1. This
@@ -374,14 +374,14 @@ public class Spawner : SingletonUnity<Spawner>
 
                 // Caps block values at snake length times a rate, so these blocks can be passed.
                 // Length 10 with rate 0.5 caps values at 5. With no main snake there is no cap.
-                if ((isSection && r == i)
+                if ((isSection && randomColumn == i)
                     || (isSecondLineInGroup || mIsFirstSection))
 			    {
 
                     generatedADeathBlockInLine = true;
                     float rate = 1;
 
-			        if(isSection && r == i || mIsFirstSection)
+			        if(isSection && randomColumn == i || mIsFirstSection)
 			        {
 			            rate = SingletonUnity<SpawnSetting>.Instance.SectionBlockGiftValueRate;
 			        }

@@ -52,8 +52,8 @@ public class WeatherManager : SingletonUnity<WeatherManager>
         if (mWeatherPath.ContainsKey(type))
         {
             // For Penguin this loads Prefab/Weather/Snowing.
-            var weatherClone = Resources.Load<Weather>(mPathPrefix + mWeatherPath[type]);
-            var weatherIns = Instantiate(weatherClone);
+            var weatherPrefab = Resources.Load<Weather>(mPathPrefix + mWeatherPath[type]);
+            var weatherIns = Instantiate(weatherPrefab);
             weatherList.Add(weatherIns);
             // Dictionary.Add throws on a duplicate key, so this runs only when the type is not yet
             // loaded.
