@@ -30,8 +30,8 @@ public class FlurryManager : MonoBehaviour {
         else
         {
             // Buckets are 50 wide, e.g. 137 / 50 = 2 gives "100-149".
-            int remider = score / 50;
-            scoreString = string.Format("{0}-{1}", remider * 50, (remider + 1) * 50 - 1);
+            int bucket = score / 50;
+            scoreString = string.Format("{0}-{1}", bucket * 50, (bucket + 1) * 50 - 1);
         }
 
         RecordFlurry(event_score, scoreString);
