@@ -220,7 +220,7 @@ public class ChallengeManager : SingletonUnity<ChallengeManager>
             if (goal.CanContinue && SingletonUnity<GameController>.Instance.CanRevive && SingletonUnity<Ads.AdsController>.Instance.IsVideoAdsOK())
             {
                 NeedToGameOverMenu = true;
-                DeathAnimTimer = 2f;
+                DeathAnimTimer = SnakeDeathTime;
                 // For goals where death counts as success or that do not slow down on failure,
                 // this failure is treated as a timeout, so the board is cleared and the game ends
                 // now.
@@ -235,7 +235,7 @@ public class ChallengeManager : SingletonUnity<ChallengeManager>
             else
             {
                 NeedToChallengeMenu = true;
-                DeathAnimTimer = 2f;
+                DeathAnimTimer = SnakeDeathTime;
                 if (goal.DeathIsSuccess || goal.NotSlowWhenFailure)
                 {
                     ShowChallengeInfo("Time Run Out", -1f);
