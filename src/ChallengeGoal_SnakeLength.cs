@@ -61,8 +61,8 @@ public class ChallengeGoal_SnakeLength : ChallengeGoal_Base
     public override void Clone(ChallengeGoal_Base challenge)
     {
         base.Clone(challenge);
-        ChallengeGoal_SnakeLength tmp = challenge as ChallengeGoal_SnakeLength;
-        GoalLength = tmp.GoalLength;
+        ChallengeGoal_SnakeLength goal = challenge as ChallengeGoal_SnakeLength;
+        GoalLength = goal.GoalLength;
     }
 
     public override void ChallengeStart()

@@ -409,8 +409,8 @@ public class ChallengeGoal_DieInYTimes : ChallengeGoal_Base
     public override void Clone(ChallengeGoal_Base challenge)
     {
         base.Clone(challenge);
-        var c = challenge as ChallengeGoal_DieInYTimes;
-        CanUseTime = c.CanUseTime;
+        var dieChallenge = challenge as ChallengeGoal_DieInYTimes;
+        CanUseTime = dieChallenge.CanUseTime;
     }
 
     public override void Init(ChallengeData challengeData)
@@ -775,9 +775,9 @@ class ChallengeGoal_GainScoreInYTimesWithInvincible : ChallengeGoal_Base
      public override void Clone(ChallengeGoal_Base challenge)
     {
         base.Clone(challenge);
-        var c = challenge as ChallengeGoal_GainScoreInYTimesWithInvincible;
-        CanUseTime = c.CanUseTime;
-        GainScore = c.GainScore;
+        var scoreChallenge = challenge as ChallengeGoal_GainScoreInYTimesWithInvincible;
+        CanUseTime = scoreChallenge.CanUseTime;
+        GainScore = scoreChallenge.GainScore;
     }
     
      public override void Init(ChallengeData challengeData)

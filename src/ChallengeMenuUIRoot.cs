@@ -148,8 +148,8 @@ public class ChallengeMenuUIRoot : BaseView
         // Placeholder is added first so it sits ahead of the challenge items under the scroll view
         // parent.
         GameObject prefab = Resources.Load("UI/ChallengeItemPlaceholderPre") as GameObject;
-        GameObject prefab1 = Instantiate(prefab) as GameObject;
-        prefab1.transform.SetParent(scrollViewTS, false);
+        GameObject placeholder = Instantiate(prefab) as GameObject;
+        placeholder.transform.SetParent(scrollViewTS, false);
 
         challengeDataDic = DataManager.GetChallengeDataDic();
         challengeCount = challengeDataDic.Count;
@@ -198,9 +198,9 @@ public class ChallengeMenuUIRoot : BaseView
 
             // Same position counted from 0, clamped so a short colour array reuses its last
             // colour.
-            int ran = (index - 1)%8;
-            item.ModeLabel.color = challengeModeColor[Mathf.Clamp(ran, 0, challengeModeColor.Length - 1)];
-            item.ModeDivideLabel.color = challengeModeColor[Mathf.Clamp(ran, 0, challengeModeColor.Length - 1)];
+            int colorIndex = (index - 1)%8;
+            item.ModeLabel.color = challengeModeColor[Mathf.Clamp(colorIndex, 0, challengeModeColor.Length - 1)];
+            item.ModeDivideLabel.color = challengeModeColor[Mathf.Clamp(colorIndex, 0, challengeModeColor.Length - 1)];
             item.ChallengeFinishToggle.value = Singleton<UserLocalData>.Instance.GetChallengeState(ID);
 
             challengeItemList.Add(item);
