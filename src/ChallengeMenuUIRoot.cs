@@ -148,7 +148,7 @@ public class ChallengeMenuUIRoot : BaseView
         // Placeholder is added first so it sits ahead of the challenge items under the scroll view
         // parent.
         GameObject prefab = Resources.Load("UI/ChallengeItemPlaceholderPre") as GameObject;
-        GameObject placeholder = Instantiate(prefab) as GameObject;
+        GameObject placeholder = Instantiate(prefab);
         placeholder.transform.SetParent(scrollViewTS, false);
 
         challengeDataDic = DataManager.GetChallengeDataDic();
@@ -162,7 +162,7 @@ public class ChallengeMenuUIRoot : BaseView
             int ID = pair.Key;
             ChallengeData data = pair.Value;
 
-            GameObject go = Instantiate(itemGo) as GameObject;
+            GameObject go = Instantiate(itemGo);
             go.transform.SetParent(scrollViewTS, false);
             ChallengeItem item = go.GetComponent<ChallengeItem>();
             // NGUI calls this method by name with the bound ID, so renaming

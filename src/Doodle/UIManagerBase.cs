@@ -330,7 +330,7 @@ namespace Doodle
                 return null;
             }
 
-            GameObject go = Instantiate(prefab) as GameObject;
+            GameObject go = Instantiate(prefab);
             go.transform.SetParent(transform, false);
 
             UIWindowBase window = go.GetComponent<UIWindowBase>();
