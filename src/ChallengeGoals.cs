@@ -449,7 +449,6 @@ public class ChallengeGoal_Convene : ChallengeGoal_Base
 
     public override string GetProgressionText()
     {
-        var score = SingletonUnity<GameController>.Instance.Score;
         return string.Format("{0}/{1}", ConveneSausage, NeedConvene);
     }
 
@@ -734,7 +733,6 @@ class ChallengeGoal_GainScoreInYTimesWithInvincible : ChallengeGoal_Base
     public override void PatchAfterCreateSnake()
     {
         base.PatchAfterCreateSnake();
-        var snake = Pool<Snake, SnakeManager>.Instance.MainSnake;
     }
 
     public override void ChallengeEnd()
