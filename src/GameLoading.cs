@@ -66,15 +66,15 @@ public class GameLoading : MonoBehaviour {
         {
             fakeTarget = currentFakeTargetMax;
         }
-        float progres_1 = Mathf.SmoothDamp(loadProgress.value * 100, (float)fakeTarget, ref loadSmoothVelocity, loadSmoothTime);
-        loadProgress.value = progres_1 / 100;
-        progressValueLabel.text = string.Format("{0}%", (int)progres_1);
+        float shownProgress = Mathf.SmoothDamp(loadProgress.value * 100, (float)fakeTarget, ref loadSmoothVelocity, loadSmoothTime);
+        loadProgress.value = shownProgress / 100;
+        progressValueLabel.text = string.Format("{0}%", (int)shownProgress);
 
         labelPosition.x = Mathf.Lerp(LabelRightPosX, LabelLeftPosX, loadProgress.value);
         LabelTS.localPosition = labelPosition;
         // The scene activates only once the bar settles on the capped value, so it never shows
         // above that value here.
-        if (Mathf.Abs(progres_1 - currentFakeTargetMax) < 0.001)
+        if (Mathf.Abs(shownProgress - currentFakeTargetMax) < 0.001)
         {
             async.allowSceneActivation = true;
         }

@@ -290,8 +290,8 @@ public class GameOverMenuUIRoot : BaseView
 
 			//打破记录发星星
 			StarArrGO.SetActive(true);
-			// YSign picks the left or right side of the score at random, not up or down.
-			Func<int> YSign = ()=> 
+			// XSign picks the left or right side of the score at random, not up or down.
+			Func<int> XSign = ()=> 
 			{
 				return UnityEngine.Random.Range(0,2) == 0?1:-1;
 			};
@@ -307,7 +307,7 @@ public class GameOverMenuUIRoot : BaseView
 
 			foreach(TweenScale star in StarArr)
 			{
-				pos.x = yourScorePos.x + YSign() * (sizeX +UnityEngine.Random.Range(0,30f));
+				pos.x = yourScorePos.x + XSign() * (sizeX +UnityEngine.Random.Range(0,30f));
 				pos.y = yourScorePos.y + UnityEngine.Random.Range(0,yOffset + sizeY);
 				star.gameObject.transform.localPosition = pos;
 
@@ -618,9 +618,9 @@ public class GameOverMenuUIRoot : BaseView
 				}
 				gamePointAnimSeqList.Add(seq);
 
-				Sequence seq2 = DOTween.Sequence().AppendInterval(delay).Append(newGamePoint.transform.DOScale(Vector3.one,0.33f)).Append(
+				Sequence scaleSeq = DOTween.Sequence().AppendInterval(delay).Append(newGamePoint.transform.DOScale(Vector3.one,0.33f)).Append(
 					newGamePoint.transform.DOScale(Vector3.one * 0,0.47f));
-				gamePointScaleAnimSeqList.Add(seq2);
+				gamePointScaleAnimSeqList.Add(scaleSeq);
 			}
 		}
 

@@ -32,7 +32,7 @@ public class GuideMainMenuUIRoot : BaseView
 	{
 		float min = 0.2f;
 		float middle = 0.8f;
-		float max = 1.0f;
+		float duration = 1.0f;
 
 		// The old sequence is killed first so that restarting does not run two loops.
 		if (handSeq != null) {
@@ -40,11 +40,11 @@ public class GuideMainMenuUIRoot : BaseView
 			handSeq = null;
 		}
 		
-		// max is used as the duration. The bar goes to 0.2 in 1 s, then to 0.8 in 1 s, and
-		// OnComplete restarts the loop forever.
+		// The bar goes to 0.2 in 1 s, then to 0.8 in 1 s, and OnComplete restarts the loop
+		// forever.
 		handSeq = DOTween.Sequence ().
-			Append( DOTween.To(()=>HandTween.value,x=>HandTween.value = x,min,max)).
-			Append (DOTween.To(()=>HandTween.value,x=>HandTween.value = x,middle,max)).
+			Append( DOTween.To(()=>HandTween.value,x=>HandTween.value = x,min,duration)).
+			Append (DOTween.To(()=>HandTween.value,x=>HandTween.value = x,middle,duration)).
 				OnComplete(()=>
 				{
 				    PlayHandTween();
