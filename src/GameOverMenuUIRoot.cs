@@ -97,9 +97,9 @@ public class GameOverMenuUIRoot : BaseView
 
 		hasGainPointAnim = true;
 
-		// At quality 100 or below the flying coin sprites are skipped and only the counter label
+		// At Low quality or below the flying coin sprites are skipped and only the counter label
 		// counts up.
-		if((int)QualityManager.CurrentQuality <= 100)
+		if(QualityManager.CurrentQuality <= Quality.Low)
 		{
 			hasGainPointAnim = false;
 		}
