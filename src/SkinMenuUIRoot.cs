@@ -144,7 +144,7 @@ public class SkinMenuUIRoot : BaseView
         // always spacers.
         for (int i = 0; i < 3; ++i)
         {
-            GameObject go = Instantiate(SkinItemPlaceholderGO) as GameObject;
+            GameObject go = Instantiate(SkinItemPlaceholderGO);
 
             go.transform.SetParent(scrollViewTS, false);
         }
@@ -155,7 +155,7 @@ public class SkinMenuUIRoot : BaseView
             int ID = kvp.Key;
             SkinItemData data = kvp.Value;
 
-            GameObject GO = Instantiate(SkinItemGO) as GameObject;
+            GameObject GO = Instantiate(SkinItemGO);
 
             GO.transform.SetParent(scrollViewTS, false);
 

@@ -157,7 +157,7 @@ public class UIManager : SingletonUnity<UIManager>
             return null;
         }
 
-        GameObject go = Instantiate(prefab) as GameObject;
+        GameObject go = Instantiate(prefab);
         go.name = data.name;
         go.transform.SetParent(transform, false);
 
