@@ -290,7 +290,7 @@ public class GameOverMenuUIRoot : BaseView
 
 			//打破记录发星星
 			StarArrGO.SetActive(true);
-			// XSign picks the left or right side of the score at random, not up or down.
+			// XSign picks the left or right side of the score at random.
 			Func<int> XSign = ()=> 
 			{
 				return UnityEngine.Random.Range(0,2) == 0?1:-1;
