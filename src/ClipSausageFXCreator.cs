@@ -25,7 +25,6 @@ public class ClipSausageFXCreator : Pool<ClipSausageFX, ClipSausageFXCreator>
 
     public ClipSausageFX CreateClipSausageFX()
     {
-        ClipSausageFX fx = CreatePoolInstance();
-        return fx;
+        return CreatePoolInstance();
     }
 }

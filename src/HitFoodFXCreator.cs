@@ -24,8 +24,7 @@ public class HitFoodFXCreator : Pool<HitFoodFX, HitFoodFXCreator>
 
     public HitFoodFX CreateHitFoodFX()
     {
-        HitFoodFX fx = CreatePoolInstance();
-        return fx;
+        return CreatePoolInstance();
     }
 
     public HitFoodFX CreateHitFoodFXFollowSnake(Snake snake)

@@ -17,7 +17,6 @@ public class SVBBlock1FXCreator : Pool<SVBBlock1FX, SVBBlock1FXCreator>
 
     public SVBBlock1FX CreateFX()
     {
-        SVBBlock1FX fx = CreatePoolInstance();
-        return fx;
+        return CreatePoolInstance();
     }
 }

@@ -18,8 +18,7 @@ public class SVBBlock3FXCreator : Pool<SVBBlock3FX, SVBBlock3FXCreator>
 
     public SVBBlock3FX CreateFX()
     {
-        SVBBlock3FX fx = CreatePoolInstance();
-        return fx;
+        return CreatePoolInstance();
     }
 
 }

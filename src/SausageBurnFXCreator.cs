@@ -23,7 +23,6 @@ public class SausageBurnFXCreator : Pool<SausageBurnFX, SausageBurnFXCreator>
     /// </summary>
     public SausageBurnFX CreateSausageDestroyFX()
     {
-        var fx = CreatePoolInstance ();
-        return fx;
+        return CreatePoolInstance ();
     }
 }

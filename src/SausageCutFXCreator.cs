@@ -23,7 +23,6 @@ public class SausageCutFXCreator : Pool<SausageCutFX, SausageCutFXCreator>
     /// </summary>
     public SausageCutFX CreateSausageDestroyFX()
     {
-        var fx = CreatePoolInstance ();
-        return fx;
+        return CreatePoolInstance ();
     }
 }

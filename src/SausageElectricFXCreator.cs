@@ -23,7 +23,6 @@ public class SausageElectricFXCreator : Pool<SausageElectricFX, SausageElectricF
     /// </summary>
     public SausageElectricFX CreateSausageDestroyFX()
     {
-        var fx = CreatePoolInstance ();
-        return fx;
+        return CreatePoolInstance ();
     }
 }

@@ -33,7 +33,6 @@ public class SausageScreenFXCreator : Pool<SausageScreenFX, SausageScreenFXCreat
 
     public SausageScreenFX CreateSausageDestroyFX()
     {
-        var fx = CreatePoolInstance ();
-        return fx;
+        return CreatePoolInstance ();
     }
 }

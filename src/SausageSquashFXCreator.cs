@@ -26,7 +26,6 @@ public class SausageSquashFXCreator : Pool<SausageSquashFX, SausageSquashFXCreat
     /// </summary>
     public SausageSquashFX CreateSausageDestroyFX()
     {
-        var fx = CreatePoolInstance ();
-        return fx;
+        return CreatePoolInstance ();
     }
 }

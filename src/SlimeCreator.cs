@@ -33,7 +33,6 @@ public class SlimeCreator:Pools<Slime,SlimeCreator>
         // Random.Range with int arguments excludes the maximum, so each loaded prefab is equally
         // likely.
         int block = Random.Range(0, mPrefabCount);
-        Slime tmpBlock = CreatePoolInstanceType(block);
-        return tmpBlock;
+        return CreatePoolInstanceType(block);
     }
 }

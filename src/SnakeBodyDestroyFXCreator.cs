@@ -21,7 +21,6 @@ public class SnakeBodyDestroyFXCreator : Pool<SnakeBodyDestroyFX, SnakeBodyDestr
 
     public SnakeBodyDestroyFX CreateSnakeBodyDestroyFX()
     {
-        var fx = CreatePoolInstance ();
-        return fx;
+        return CreatePoolInstance ();
     }
 }

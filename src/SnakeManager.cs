@@ -23,8 +23,7 @@ public class SnakeManager : Pool<Snake, SnakeManager>
 
     public Snake CreateSnake()
     {
-        Snake snake = CreatePoolInstance();
-        return snake;
+        return CreatePoolInstance();
     }
 
     private List<Snake> mSnakeList = new List<Snake>();

@@ -15,7 +15,6 @@ public class SnowDropFXCreator : Pool<SnowDropFX,SnowDropFXCreator>
     public SnowDropFX CreateSnowDropFX()
     {
         // Returns a pooled instance, which may be a reused one.
-        var dropFx = CreatePoolInstance();
-        return dropFx;
+        return CreatePoolInstance();
     }
 }
