@@ -457,7 +457,7 @@ public class UIFXManager : SingletonUnity<UIFXManager> {
         {
             #region 右边
 
-            GameObject leftGO = Instantiate(LineGO) as GameObject;
+            GameObject leftGO = Instantiate(LineGO);
             Transform leftTS = leftGO.transform;
 
             if (i % 2 == 1)
@@ -480,7 +480,7 @@ public class UIFXManager : SingletonUnity<UIFXManager> {
 
             #region 左边
 
-            GameObject rightGO = Instantiate(LineGO) as GameObject;
+            GameObject rightGO = Instantiate(LineGO);
             Transform rightTS = rightGO.transform;
 
             if (i % 2 == 1)
