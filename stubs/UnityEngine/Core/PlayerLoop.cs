@@ -264,11 +264,7 @@ namespace UnityEngine
                     if (c is MonoBehaviour mb)
                     {
                         Coroutines.StopAll(mb);
-                        if (mb.enableCalled)
-                        {
-                            mb.enableCalled = false;
-                            Call(mb, ReflectionCache.Get(mb.GetType()).OnDisable, null);
-                        }
+                        Disable(mb);
                     }
                 }
             }
@@ -288,7 +284,16 @@ namespace UnityEngine
                     ActivateComponent(mb);
                 }
             }
-            else if (mb.enableCalled)
+            else
+            {
+                Disable(mb);
+            }
+        }
+
+        /// <summary>OnDisable for a behaviour whose OnEnable has run, once.</summary>
+        static void Disable(MonoBehaviour mb)
+        {
+            if (mb.enableCalled)
             {
                 mb.enableCalled = false;
                 Call(mb, ReflectionCache.Get(mb.GetType()).OnDisable, null);
@@ -430,11 +435,7 @@ namespace UnityEngine
             {
                 Coroutines.StopAll(mb);
                 CancelInvokes(mb, null);
-                if (mb.enableCalled)
-                {
-                    mb.enableCalled = false;
-                    Call(mb, ReflectionCache.Get(mb.GetType()).OnDisable, null);
-                }
+                Disable(mb);
                 if (mb.awoken && !mb.destroyed)
                 {
                     Call(mb, ReflectionCache.Get(mb.GetType()).OnDestroy, null);
@@ -463,11 +464,7 @@ namespace UnityEngine
                         {
                             Coroutines.StopAll(mb);
                             CancelInvokes(mb, null);
-                            if (mb.enableCalled)
-                            {
-                                mb.enableCalled = false;
-                                Call(mb, ReflectionCache.Get(mb.GetType()).OnDisable, null);
-                            }
+                            Disable(mb);
                         }
                     }
                 }
